@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Parameterless form; it can share the name because its arity differs.
+/// </summary>
+public delegate void Callback();
