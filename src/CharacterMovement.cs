@@ -256,7 +256,7 @@ public class CharacterMovement : MonoBehaviour
 
 		// In single-player and co-op, player 0 spawns 11 units to the left of SpawnPoint and the
 		// other player 11 units to the right. z is forced to -0.1.
-		if (GameManager.gameMode == GameManager.GameMode.singleplayer || GameManager.gameMode == GameManager.GameMode.coop) {
+		if (GameManager.gameMode == GameManager.GameMode.single || GameManager.gameMode == GameManager.GameMode.coop) {
 
 			float excessSpawn = 0;
 
@@ -483,9 +483,7 @@ public class CharacterMovement : MonoBehaviour
 					OnCycleWeapons ("forward");
 				}
 				
-				// GetNegativeButton is held, not pressed down, so the weapon cycles backward every
-				// frame while it is held.
-				if (player.GetNegativeButton ("Change Weapon")) {
+				if (player.GetNegativeButtonDown ("Change Weapon")) {
 					OnCycleWeapons ("backward");
 				}
 				

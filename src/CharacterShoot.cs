@@ -176,7 +176,7 @@ public class CharacterShoot : MonoBehaviour
 				// The knife never consumes ammo.
 				shootObject.ammoQuantity--;
 			}
-			if ((player.characterState == Data.States.idle) && !player.inMoving && _weapon != "RPG")
+			if ((player.characterState == CharacterMovement.CharacterState.normal) && !player.inMoving && _weapon != "RPG")
 			{
 				// Standing still and firing any weapon except the RPG gives a small recoil push
 				// opposite the shot. For example, a shootForce of 400 upward pushes 5 units per

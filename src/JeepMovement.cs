@@ -450,6 +450,7 @@ public class JeepMovement : MonoBehaviour {
         }
 
         string charString = GameManager.playerCharacter[playerId].characterName;
+        character = charString;
 
         if (charString == "sean_uniform")
         {
@@ -607,7 +608,7 @@ public class JeepMovement : MonoBehaviour {
     {
         // Single-player keeps the placed position. Two-player and coop modes start 11 units either
         // side of SpawnPoint so the jeeps do not overlap.
-        if (GameManager.gameMode == GameManager.GameMode.twoPlayer || GameManager.gameMode == GameManager.GameMode.coop)
+        if (GameManager.gameMode == GameManager.GameMode.multi || GameManager.gameMode == GameManager.GameMode.coop)
         {
             float plusX = 0f;
 
@@ -646,9 +647,8 @@ public class JeepMovement : MonoBehaviour {
         }
 
 
-        // eulerAngles.z is in [0, 360), so this first sector only covers (0, 22.5]. Angles above
-        // 337.5 or exactly 0 leave LastX/LastY unchanged.
-        if (vehicleBody.transform.eulerAngles.z > -22.5f && vehicleBody.transform.eulerAngles.z <= 22.5f)
+        // eulerAngles.z is in [0, 360), so the right-facing sector wraps around 0.
+        if (vehicleBody.transform.eulerAngles.z > 337.5f || vehicleBody.transform.eulerAngles.z <= 22.5f)
         {
             myAnimator.SetFloat("LastX", 1);
             myAnimator.SetFloat("LastY", 0);
@@ -786,8 +786,6 @@ public class JeepMovement : MonoBehaviour {
                 GameObject playerHitSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
                 playerHitSFX.name = "sean_sfx_object";
 
-                // This uses the character field, not characterName, so it must be set to one of
-                // these names for a voice to play.
                 if (character == "emma_suit" || character == "emma_uniform")
                 {
    

@@ -38,10 +38,9 @@ public class PickupManager : MonoBehaviour {
 			
 			if (pickupElement != PickupType.Health) {
 				// Every non-health pickup adds its money value plus 50 per difficulty level, e.g.
-				// 100 at difficulty 2 gives 200. The displayed text adds the difficulty bonus
-				// again on top of the stored amount.
+				// 100 at difficulty 2 gives 200.
 				GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount += moneyValue + (GameManager.difficulty * 50);
-				GameObject.Find ("txtMoney").GetComponent<Text> ().text = (GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount + (GameManager.difficulty * 50)).ToString ();
+				GameObject.Find ("txtMoney").GetComponent<Text> ().text = GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount.ToString ();
 			}
 			
 			if (pickupElement == PickupType.Health) {
@@ -112,7 +111,7 @@ public class PickupManager : MonoBehaviour {
 						
 			if (pickupElement != PickupType.Health) {
 				GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount += moneyValue + (GameManager.difficulty * 50);
-				GameObject.Find ("txtMoney").GetComponent<Text> ().text = (GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount + (GameManager.difficulty * 50)).ToString ();
+				GameObject.Find ("txtMoney").GetComponent<Text> ().text = GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount.ToString ();
 			}
 						
 			//AmmoCollection

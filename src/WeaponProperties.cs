@@ -24,7 +24,7 @@ public class WeaponProperties : MonoBehaviour {
 		GameObject char_group = transform.parent.gameObject;
 		// Drops the first six characters, matching the "Weapon" prefix added below.
 		weaponName = gameObject.name.Substring (6);
-		for (int i = 0; i < char_group.GetComponent<CharacterMovement> ().weaponInventory.Length - 1; i++) {
+		for (int i = 0; i < char_group.GetComponent<CharacterMovement> ().weaponInventory.Length; i++) {
 			if (char_group.GetComponent<CharacterMovement> ().weaponInventory [i].name == "Weapon" + weaponName) {
 				// The last matching slot wins; with no match weaponIndex keeps its set value.
 				weaponIndex = i;
