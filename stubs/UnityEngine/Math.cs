@@ -192,10 +192,10 @@ namespace UnityEngine
 
 		static float Wrap(float a)
 		{
-			a %= 360f;
+			a = a % 360f + 0f;
 			if (a < 0) a += 360f;
 			if (a >= 359.9995f) a = 0;
-			return (float)Math.Round(a, 3);
+			return (float)Math.Round(a, 3) + 0f;
 		}
 
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)

@@ -157,7 +157,6 @@ namespace UnityEngine
 		[NonSerialized] internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		[NonSerialized] internal object waitingFor;
 		[NonSerialized] internal float resumeTime;
-		[NonSerialized] internal bool realtime;
 		[NonSerialized] internal bool finished;
 		[NonSerialized] internal string methodName;
 		[NonSerialized] internal int lastStep = -1;
