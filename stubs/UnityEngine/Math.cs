@@ -87,6 +87,9 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			float ma = a.magnitude, mb = b.magnitude;
+			// A zero vector has no direction: Unity lerps then.
+			if (ma < 1e-5f || mb < 1e-5f)
+				return LerpUnclamped(a, b, t);
 			Vector3 na = a.normalized, nb = b.normalized;
 			float angle = (float)Math.Acos(Mathf.Clamp(Dot(na, nb), -1, 1));
 			Vector3 dir;
