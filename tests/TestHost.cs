@@ -48,5 +48,9 @@ public static class TestHost
 		GameManager.playerCharacter = new GameManager.GameCharacter[2];
 		SteamApps.SetCurrentGameLanguage(null);
 		SteamUserStats.ResetAll();
+		GameManager.episode1Normal = GameManager.episode2Normal = GameManager.episode3Normal = GameManager.episode4Normal = GameManager.episode5Normal = GameManager.episode6Normal = 0;
+		GameManager.episode1Hard = GameManager.episode2Hard = GameManager.episode3Hard = GameManager.episode4Hard = GameManager.episode5Hard = GameManager.episode6Hard = 0;
+		Rewired.ReInput.Reset();
+		ETCInput.Reset();
 	}
 }
