@@ -273,7 +273,7 @@ public class MMenuManager : MonoBehaviour
 	public void OnButtonChangeFlag()
 	{
 		// Expects a sprite named "flag_" plus the language code under flags_localization.
-		buttonChangeLangugage.GetComponentInChildren<Image>().sprite = (Sprite)Resources.Load ("flags_localization/flag_"+GameManager.gameLanguage);
+		buttonChangeLangugage.GetComponentInChildren<Image>().sprite = Resources.Load<Sprite> ("flags_localization/flag_"+GameManager.gameLanguage);
 	}
 
 	public void OnChangeLanguageShow()

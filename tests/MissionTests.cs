@@ -242,12 +242,14 @@ public class MissionTests
 		Shot("bullet(Clone)", at, 10, 0);
 		Shot("stab(Clone)", at, 10, 0);
 		Assert.Equal(91, player.characterEnergy);
+		Assert.Empty(Steamworks.SteamUserStats.stored);
 		Shot("stab(Clone)", at, 20, 1);
 		Assert.Equal(72, player.characterEnergy);
 		Shot("bullet(Clone)", at, 200, 1);
 		Assert.Equal(0, player.characterEnergy);
 		Assert.False(player.alive);
 		Assert.Equal("0%", TextOf("txtEnergy0"));
+		Assert.Equal(new[] { "ACH_BACKSTABBER" }, Steamworks.SteamUserStats.stored);
 	}
 
 	[Fact]
