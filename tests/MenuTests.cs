@@ -40,7 +40,6 @@ public class MenuTests
 	{
 		EngineHost.PressButton("Cancel");
 		EngineHost.Frame();
-		EngineHost.ReleaseButton("Cancel");
 	}
 
 	static void Load() { EngineHost.Frame(); }

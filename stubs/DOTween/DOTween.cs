@@ -17,7 +17,7 @@ namespace DG.Tweening
 		internal Action begin;
 		internal Action<float> apply;
 		internal bool started;
-		public bool isComplete { get; internal set; }
+		internal bool isComplete;
 
 		internal static float Evaluate(Ease ease, float t)
 		{
@@ -51,8 +51,6 @@ namespace DG.Tweening
 			running.Add(t);
 			return t;
 		}
-
-		public static int TotalPlayingTweens() { running.RemoveAll(t => t.isComplete || t.target == null); return running.Count; }
 
 		// The start value is read on the tween's first update, as DOTween does.
 		static void Step()

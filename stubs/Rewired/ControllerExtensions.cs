@@ -1,11 +1,8 @@
-// Stand-in for the Rewired input plug-in: the Rewired.ControllerExtensions namespace, which src/JeepMovement.cs imports.
+// Stand-in for the Rewired input plug-in: the Rewired.ControllerExtensions namespace, which
+// src/JeepMovement.cs imports and nothing calls into; a namespace needs a type to exist.
 namespace Rewired.ControllerExtensions
 {
 	public static class ControllerExtensionMethods
 	{
-		public static bool IsKeyboard(this Controller controller)
-		{
-			return controller != null && controller.type == ControllerType.Keyboard;
-		}
 	}
 }

@@ -36,11 +36,6 @@ namespace Rewired
 			return AnyController(c => c.GetButtonUp(actionName, false));
 		}
 
-		public bool GetNegativeButton(string actionName)
-		{
-			return AnyController(c => c.GetButton(actionName, true));
-		}
-
 		public bool GetNegativeButtonDown(string actionName)
 		{
 			return AnyController(c => c.GetButtonDown(actionName, true));

@@ -1,30 +1,11 @@
 // Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events): the
-// components as data, the selected object of the EventSystem, and button click events.
+// components as data and the selected object of the EventSystem.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
-	public class UnityEvent
-	{
-		List<UnityAction> listeners = new List<UnityAction>();
-		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-	}
-
-	public class UnityEvent<T0>
-	{
-		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -69,35 +50,31 @@ namespace UnityEngine.UI
 	public class Graphic : EventSystems.UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
 		public int fontSize = 14;
 		public float lineSpacing = 1;
-		public Font font;
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
 		public Sprite overrideSprite;
-		public float fillAmount = 1;
 
+		// The size of the shown sprite's texture.
 		public void SetNativeSize()
 		{
 			Sprite shown = overrideSprite != null ? overrideSprite : sprite;
 			if (shown != null && rectTransform != null)
-				rectTransform.sizeDelta = new Vector2(shown.rect.width, shown.rect.height);
+				rectTransform.sizeDelta = new Vector2(shown.texture.width, shown.texture.height);
 		}
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture;
 	}
@@ -105,68 +82,18 @@ namespace UnityEngine.UI
 	public class Selectable : EventSystems.UIBehaviour
 	{
 		public bool interactable = true;
-
-		public void Select()
-		{
-			if (EventSystems.EventSystem.current != null)
-				EventSystems.EventSystem.current.SetSelectedGameObject(gameObject);
-		}
 	}
 
-	public class Button : Selectable
-	{
-		public class ButtonClickedEvent : Events.UnityEvent { }
-
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-	}
+	public class Button : Selectable { }
 
 	public class Toggle : Selectable
 	{
-		public class ToggleEvent : Events.UnityEvent<bool> { }
-
-		bool m_IsOn;
-		public ToggleEvent onValueChanged = new ToggleEvent();
-
-		public bool isOn
-		{
-			get { return m_IsOn; }
-			set
-			{
-				if (m_IsOn == value)
-					return;
-				m_IsOn = value;
-				onValueChanged.Invoke(value);
-			}
-		}
+		public bool isOn;
 	}
 
 	public class Slider : Selectable
 	{
-		public class SliderEvent : Events.UnityEvent<float> { }
-
-		float m_Value;
-		public float minValue;
-		public float maxValue = 1;
-		public SliderEvent onValueChanged = new SliderEvent();
-
-		public float value
-		{
-			get { return m_Value; }
-			set
-			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (v == m_Value)
-					return;
-				m_Value = v;
-				onValueChanged.Invoke(v);
-			}
-		}
-	}
-
-	public class CanvasGroup : Component
-	{
-		public float alpha = 1;
-		public bool interactable = true;
+		public float value;
 	}
 }
 

@@ -21,22 +21,11 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; internal set; }
-		public Rect rect { get { return new Rect(0, 0, texture.width, texture.height); } }
 	}
-
-	public class Material : Object
-	{
-		public Color color = Color.white;
-	}
-
-	public class Font : Object { }
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public bool orthographic = true;
-		public Color backgroundColor;
-		public float depth;
 
 		public static Camera main
 		{
@@ -60,12 +49,6 @@ namespace UnityEngine
 			return new Vector3(c.x + (p.x / Screen.width * 2 - 1) * orthographicSize * aspect, c.y + (p.y / Screen.height * 2 - 1) * orthographicSize, c.z + p.z);
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 c = transform.position;
-			return new Vector3(((p.x - c.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width, ((p.y - c.y) / orthographicSize + 1) / 2 * Screen.height, p.z - c.z);
-		}
-
 		internal bool InView(Vector3 p)
 		{
 			Vector3 c = transform.position;
@@ -78,11 +61,8 @@ namespace UnityEngine
 		bool m_Enabled = true;
 		[NonSerialized] bool m_Visible;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
-		public Material material = new Material();
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return m_Visible; } }
 
 		// A renderer is visible while it is enabled and its position lies in the main camera's view.
 		internal static void UpdateVisibility()
@@ -106,7 +86,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 		public bool flipY;
 	}
 
@@ -123,7 +102,6 @@ namespace UnityEngine
 		public string text = "";
 		public Color color = Color.white;
 		public int fontSize;
-		public float characterSize = 1;
 		public float lineSpacing = 1;
 	}
 
@@ -143,8 +121,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		[NonSerialized] bool playing;
 		[NonSerialized] float endTime;
 		[NonSerialized] public readonly List<AudioClip> played = new List<AudioClip>();
@@ -152,48 +128,34 @@ namespace UnityEngine
 		// Playing lasts the clip's length (scaled by pitch), or until Stop when looping.
 		public bool isPlaying { get { return playing && (loop || Time.time < endTime); } }
 
-		public void Play() { PlayDelayed(0); }
-
-		public void PlayDelayed(float delay)
+		public void Play()
 		{
 			playing = true;
-			endTime = Time.time + delay + (clip != null ? clip.length / Math.Max(Math.Abs(pitch), 0.01f) : 0);
+			endTime = Time.time + (clip != null ? clip.length / Math.Max(Math.Abs(pitch), 0.01f) : 0);
 			played.Add(clip);
 		}
 
-		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 	}
 
 	public class Animator : Behaviour
 	{
 		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, int> ints = new Dictionary<string, int>();
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public float speed = 1;
-		public string currentState = "";
 
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-		public void SetTrigger(string name) { bools[name] = true; }
-		public void ResetTrigger(string name) { bools[name] = false; }
-		public void Play(string stateName) { currentState = stateName; }
 	}
 
 	public class ParticleSystem : Component
 	{
 		[NonSerialized] bool playing;
-		public int emitted;
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void Emit(int count) { emitted += count; }
 	}
 }

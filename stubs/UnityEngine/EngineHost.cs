@@ -154,8 +154,6 @@ namespace UnityEngine
 					b.StopAllCoroutines();
 					Messages.Send(b, "OnDisable", null);
 				}
-				if (b != null && b.awoken)
-					Messages.Send(b, "OnDestroy", null);
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
 			}
@@ -167,13 +165,8 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.components.ToArray())
 			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null)
-				{
-					b.StopAllCoroutines();
-					if (b.awoken)
-						Messages.Send(b, "OnDestroy", null);
-				}
+				if (c is MonoBehaviour)
+					((MonoBehaviour)c).StopAllCoroutines();
 				c.destroyed = true;
 			}
 			foreach (Transform child in go.transform.children.ToArray())
@@ -185,10 +178,8 @@ namespace UnityEngine
 		public static void Frame(float dt = DefaultDeltaTime)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.timeSinceLevelLoad += Time.deltaTime;
 			Time.unscaledTime += dt;
 
 			foreach (MonoBehaviour b in ActiveBehaviours())
@@ -202,20 +193,15 @@ namespace UnityEngine
 					Messages.Send(b, "Update", null);
 			if (Updated != null)
 				Updated();
-			StepCoroutines(false);
+			StepCoroutines();
 			foreach (MonoBehaviour b in ActiveBehaviours())
 				if (b.started && Alive(b))
 					Messages.Send(b, "LateUpdate", null);
-			if (Time.deltaTime > 0)
-				foreach (MonoBehaviour b in ActiveBehaviours())
-					if (b.started && Alive(b))
-						Messages.Send(b, "FixedUpdate", null);
 			Physics.Step(Time.deltaTime);
 			Renderer.UpdateVisibility();
 			foreach (MonoBehaviour b in ActiveBehaviours())
 				if (Alive(b))
 					Messages.Send(b, "OnGUI", null);
-			StepCoroutines(true);
 
 			foreach (KeyValuePair<Object, float> d in pendingDestroys.ToArray())
 				if (d.Value <= Time.time)
@@ -231,11 +217,9 @@ namespace UnityEngine
 		internal static void LoadScene(string name)
 		{
 			foreach (GameObject root in roots.ToArray())
-				if (!root.dontDestroyOnLoad)
-					DestroyNow(root);
-			pendingDestroys.RemoveAll(d => d.Key.destroyed || d.Key == null);
+				DestroyNow(root);
+			pendingDestroys.RemoveAll(d => d.Key.destroyed);
 			sceneName = name;
-			Time.timeSinceLevelLoad = 0;
 		}
 
 		/// <summary>Runs n frames.</summary>
@@ -276,8 +260,8 @@ namespace UnityEngine
 			pendingDestroys.Clear();
 			pendingScene = null;
 			sceneName = scene;
-			Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0;
-			Time.deltaTime = Time.unscaledDeltaTime = 0;
+			Time.time = Time.unscaledTime = 0;
+			Time.deltaTime = 0;
 			Time.timeScale = 1;
 			Resources.ClearCache();
 			Input.Reset();
@@ -295,11 +279,9 @@ namespace UnityEngine
 		/// <summary>Presses a virtual button of Input (such as "Cancel"); Input.GetButtonDown sees it in the next frame.</summary>
 		public static void PressButton(string name) { Input.Press(name); }
 
-		public static void ReleaseButton(string name) { Input.Release(name); }
-
 		public static void SetMousePosition(Vector3 screenPosition) { Input.mousePosition = screenPosition; }
 
-		internal static void StepCoroutines(bool endOfFrame)
+		internal static void StepCoroutines()
 		{
 			foreach (GameObject go in SceneObjects())
 				foreach (Component c in go.components.ToArray())
@@ -316,13 +298,9 @@ namespace UnityEngine
 							b.StopCoroutine(co);
 							continue;
 						}
-						if (endOfFrame != co.waitingFor is WaitForEndOfFrame)
-							continue;
 						if (co.waitingFor is Coroutine && !((Coroutine)co.waitingFor).finished)
 							continue;
 						if (co.waitingFor is WaitForSeconds && Time.time < co.resumeTime)
-							continue;
-						if (co.waitingFor is WaitForSecondsRealtime && Time.unscaledTime < co.resumeTime)
 							continue;
 						StepCoroutine(co);
 					}
@@ -367,8 +345,6 @@ namespace UnityEngine
 				co.waitingFor = y;
 				if (y is WaitForSeconds)
 					co.resumeTime = Time.time + ((WaitForSeconds)y).seconds;
-				if (y is WaitForSecondsRealtime)
-					co.resumeTime = Time.unscaledTime + ((WaitForSecondsRealtime)y).seconds;
 				return;
 			}
 		}

@@ -9,14 +9,11 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal List<Component> components = new List<Component>();
 		[NonSerialized] internal bool isAsset;
-		[NonSerialized] internal bool dontDestroyOnLoad;
 		[NonSerialized] internal Transform m_Transform;
 		bool m_Active = true;
 
 		public string tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, false) { }
 
@@ -51,7 +48,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); } }
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
 		public void SetActive(bool value)
 		{
@@ -62,8 +58,6 @@ namespace UnityEngine
 			if (!isAsset && wasActive != activeInHierarchy)
 				EngineHost.SendActivation(this, activeInHierarchy);
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public Component AddComponent(Type type)
 		{
@@ -76,7 +70,6 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
 			components.Add(c);
-			c.OnAttached();
 			if (!isAsset && activeInHierarchy)
 				EngineHost.SendAdded(c);
 			return c;
@@ -92,14 +85,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.destroyed)
-					return c;
-			return null;
-		}
-
 		public T GetComponent<T>()
 		{
 			foreach (Component c in components)
@@ -110,30 +95,27 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		// Active children only, as in Unity; an asset's are all searched.
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
-			Collect(this, includeInactive, found);
+			Collect(this, found);
 			return found.ToArray();
 		}
 
-		static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+		static void Collect<T>(GameObject go, List<T> found)
 		{
-			if (!includeInactive && !go.activeInHierarchy && !go.isAsset)
+			if (!go.activeInHierarchy && !go.isAsset)
 				return;
 			found.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.transform.children)
-				Collect(child.gameObject, includeInactive, found);
+				Collect(child.gameObject, found);
 		}
 
 		public T GetComponentInParent<T>()
@@ -145,24 +127,6 @@ namespace UnityEngine
 					return c;
 			}
 			return default(T);
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed)
-					received |= Messages.Send(c, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>())
-				Messages.Send(b, methodName, null);
 		}
 
 		public static GameObject Find(string name)
@@ -187,8 +151,6 @@ namespace UnityEngine
 					return go;
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{

@@ -12,24 +12,7 @@ namespace UnityEngine
 	public class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-
-	public enum HideFlags { None = 0, DontSave = 52 }
 
 	public class Object
 	{
@@ -38,7 +21,6 @@ namespace UnityEngine
 		string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
@@ -62,7 +44,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Instantiate(original, null, position, rotation); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -71,13 +52,6 @@ namespace UnityEngine
 			if (obj == null)
 				return;
 			EngineHost.QueueDestroy(obj, t);
-		}
-		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
-			if (go != null)
-				go.transform.root.gameObject.dontDestroyOnLoad = true;
 		}
 
 		// Active scene objects of the type, or enabled components of it; assets are not seen.
@@ -108,26 +82,9 @@ namespace UnityEngine
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-
-		// Called when the component is attached or copied, before any message.
-		internal virtual void OnAttached() { }
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Behaviour : Component
 	{
@@ -145,10 +102,6 @@ namespace UnityEngine
 					EngineHost.SendEnabled(this, value);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
-
-		internal void SetEnabledSilently(bool value) { m_Enabled = value; }
 	}
 
 	public class Coroutine : YieldInstruction
@@ -158,7 +111,6 @@ namespace UnityEngine
 		[NonSerialized] internal object waitingFor;
 		[NonSerialized] internal float resumeTime;
 		[NonSerialized] internal bool finished;
-		[NonSerialized] internal string methodName;
 		[NonSerialized] internal int lastStep = -1;
 	}
 
@@ -170,23 +122,11 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-	}
-
-	public class WaitForEndOfFrame : YieldInstruction { }
-
-	public class WaitForFixedUpdate : YieldInstruction { }
-
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool awoken;
 		[NonSerialized] internal bool started;
 		[NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
-
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -198,39 +138,19 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		// Started by name: the method is found as Unity finds it, public or not.
+		public Coroutine StartCoroutine(string methodName)
 		{
-			System.Reflection.MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
+			System.Reflection.MethodInfo m = Messages.Find(GetType(), methodName, 0);
 			if (m == null)
 				throw new ArgumentException("Coroutine '" + methodName + "' couldn't be started!");
-			Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new object[] { value }));
-			c.methodName = methodName;
-			return c;
+			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 
-		public void StopCoroutine(Coroutine routine)
+		internal void StopCoroutine(Coroutine routine)
 		{
-			if (routine != null)
-			{
-				routine.finished = true;
-				coroutines.Remove(routine);
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.stack.Contains(routine))
-					StopCoroutine(c);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.methodName == methodName)
-					StopCoroutine(c);
+			routine.finished = true;
+			coroutines.Remove(routine);
 		}
 
 		public void StopAllCoroutines()
@@ -239,18 +159,5 @@ namespace UnityEngine
 				c.finished = true;
 			coroutines.Clear();
 		}
-
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(InvokeLater(methodName, time));
-		}
-
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Messages.Send(this, methodName, null);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics: rigidbodies move by their velocity (no gravity, no collision
 // response); colliders are world-space boxes or spheres that send OnTriggerEnter/Stay/Exit and
-// OnCollisionEnter/Exit when they start, keep or stop overlapping; Raycast tests the same shapes.
+// OnCollisionEnter when they start, keep or stop overlapping; Raycast tests the same shapes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,21 +9,11 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
-	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1;
-		public float drag;
 		public bool isKinematic;
-		public bool useGravity;
-		public RigidbodyConstraints constraints;
-
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -36,9 +26,6 @@ namespace UnityEngine
 			else
 				velocity += force * Time.fixedDeltaTime / mass;
 		}
-
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void Sleep() { velocity = Vector3.zero; }
 	}
 
 	public class Collider : Component
@@ -48,17 +35,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
-
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 c, e;
-				float r;
-				Shape(out c, out e, out r);
-				return new Bounds(c, r > 0 ? new Vector3(r, r, r) * 2 : e * 2);
-			}
-		}
 
 		// The world shape: a box (center, half extents) or, when radius > 0, a sphere.
 		internal virtual void Shape(out Vector3 center, out Vector3 extents, out float radius)
@@ -116,39 +92,16 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Bounds
-	{
-		public Vector3 center;
-		public Vector3 size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get { return size / 2; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point;
-		public Vector3 normal;
-	}
-
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider.transform; } }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -227,13 +180,13 @@ namespace UnityEngine
 				bool known = contacts.Any(k => k.a == c.a && k.b == c.b);
 				if (!known)
 					Send(c, c.trigger ? "OnTriggerEnter" : "OnCollisionEnter");
-				else if (lastStep)
-					Send(c, c.trigger ? "OnTriggerStay" : "OnCollisionStay");
+				else if (lastStep && c.trigger)
+					Send(c, "OnTriggerStay");
 			}
 			foreach (Contact k in contacts)
-				if (!now.Any(c => c.a == k.a && c.b == k.b) && k.a != null && k.b != null
+				if (k.trigger && !now.Any(c => c.a == k.a && c.b == k.b) && k.a != null && k.b != null
 					&& k.a.gameObject.activeInHierarchy && k.b.gameObject.activeInHierarchy)
-					Send(k, k.trigger ? "OnTriggerExit" : "OnCollisionExit");
+					Send(k, "OnTriggerExit");
 			contacts = now;
 		}
 
@@ -248,17 +201,7 @@ namespace UnityEngine
 		{
 			if (self == null || other == null || !self.gameObject.activeInHierarchy)
 				return;
-			object arg = other;
-			if (message.StartsWith("OnCollision"))
-			{
-				Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-				arg = new Collision
-				{
-					collider = other,
-					relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
-					contacts = new ContactPoint[] { new ContactPoint { point = other.transform.position } }
-				};
-			}
+			object arg = message == "OnCollisionEnter" ? new Collision { collider = other } : (object)other;
 			foreach (Component comp in self.gameObject.components.ToArray())
 				if (comp is MonoBehaviour && ((MonoBehaviour)comp).enabled && !comp.destroyed)
 					Messages.Send(comp, message, arg);
@@ -277,15 +220,9 @@ namespace UnityEngine
 				if (!(r > 0 ? RaySphere(origin, d, c, r, out t) : RayBox(origin, d, c, e, out t)) || t > maxDistance || t >= best)
 					continue;
 				best = t;
-				hitInfo = new RaycastHit { collider = col, distance = t, point = origin + d * t };
+				hitInfo = new RaycastHit { collider = col, distance = t };
 			}
 			return best < float.MaxValue;
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance);
 		}
 
 		// A ray that starts inside a shape does not hit it, as in Unity.

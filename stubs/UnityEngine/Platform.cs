@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
 		string m_Name;
 		internal Scene(string name) { m_Name = name; }
 		public string name { get { return m_Name; } }
-		public bool IsValid() { return m_Name != null; }
 	}
 
 	public static class SceneManager
@@ -103,7 +102,6 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public static class Screen
@@ -111,7 +109,7 @@ namespace UnityEngine
 		public static int width { get; private set; }
 		public static int height { get; private set; }
 		public static bool fullScreen { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080 }; } }
 
 		static Screen() { Reset(); }
 
@@ -137,26 +135,17 @@ namespace UnityEngine
 	public static class Input
 	{
 		static Dictionary<string, int> downFrame = new Dictionary<string, int>();
-		static HashSet<string> held = new HashSet<string>();
 
 		public static Vector3 mousePosition;
 
-		internal static void Press(string button)
-		{
-			held.Add(button);
-			downFrame[button] = Time.frameCount + 1;
-		}
-
-		internal static void Release(string button) { held.Remove(button); }
+		// A press made between frames is down in the next frame.
+		internal static void Press(string button) { downFrame[button] = Time.frameCount + 1; }
 
 		internal static void Reset()
 		{
 			downFrame.Clear();
-			held.Clear();
 			mousePosition = Vector3.zero;
 		}
-
-		public static bool GetButton(string buttonName) { return held.Contains(buttonName); }
 
 		public static bool GetButtonDown(string buttonName)
 		{
@@ -227,11 +216,8 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+		public static int GetInt(string key) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : 0; }
+		public static float GetFloat(string key) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : 0f; }
+		public static string GetString(string key) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : ""; }
 	}
 }

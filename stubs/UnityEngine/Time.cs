@@ -5,11 +5,9 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
 	}
 }

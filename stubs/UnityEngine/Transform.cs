@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform m_Parent;
@@ -36,8 +34,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -66,12 +62,6 @@ namespace UnityEngine
 				EngineHost.SendActivation(gameObject, gameObject.activeInHierarchy);
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-				child.SetParent(null);
-		}
-
 		public Transform Find(string n)
 		{
 			Transform current = this;
@@ -91,22 +81,11 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform FindChild(string n) { return Find(n); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-				if (t == p)
-					return true;
-			return false;
-		}
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale
 		{
@@ -127,9 +106,8 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
@@ -140,63 +118,14 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
-
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-				m_LocalRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
+		// Turns about the object's own axes.
+		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
 
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-				m_LocalRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
-
-		public void LookAt(Transform target) { LookAt(target.position); }
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 0)
-				rotation = Quaternion.LookRotation(d);
-		}
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition
-		{
-			get { return localPosition; }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
-
 		public Vector2 sizeDelta;
-		public Vector2 anchorMin;
-		public Vector2 anchorMax;
-		public Vector2 pivot;
-		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 	}
 }
