@@ -201,6 +201,7 @@ public class MissionTests
 		Assert.Equal("Pistol", player.weapon);
 		Assert.Equal(1, player.weaponIndex);
 		Assert.Equal(new[] { true, true, false }, player.weaponInventory.Take(3).Select(w => w.GetComponent<WeaponProperties>().weaponUnlocked));
+		Assert.Equal(Enumerable.Range(0, 9), player.weaponInventory.Select(w => w.GetComponent<WeaponProperties>().weaponIndex));
 		Assert.Equal("sean_uniform", GameObject.Find("face_placeholder_avatar0").GetComponent<Image>().sprite.name);
 		Assert.Equal("100%", TextOf("txtEnergy0"));
 		Assert.Equal("60", TextOf("txtAmmo0"));
@@ -291,6 +292,7 @@ public class MissionTests
 		Assert.NotNull(GameObject.Find("Player0_sfx_object"));
 		Assert.Equal(59, player.weaponObject.GetComponent<WeaponProperties>().ammoQuantity);
 		Assert.Equal("59", TextOf("txtAmmo0"));
+		Assert.True(player.transform.position.x < -11f, "standing still, the shot pushes the player back");
 
 		EngineHost.SetMousePosition(new Vector3(Screen.width / 2, Screen.height, 0));
 		Keyboard.SetAxis("Look Horizontal", 0.5f);

@@ -7,6 +7,5 @@ namespace MELNEDOR
 	/// </summary>
 	public class MapItem : MonoBehaviour
 	{
-		public Sprite icon;
 	}
 }
