@@ -22,8 +22,8 @@ public class Reporter : MonoBehaviour
 		foreach (string message in messages)
 			text.AppendLine(message);
 		drawCount++;
-		if (text.ToString() != drawnText)
-			System.Console.Write(text);
+		// The overlay only grows: what is new since the last draw is written out.
+		System.Console.Write(text.ToString().Substring(drawnText.Length));
 		drawnText = text.ToString();
 	}
 }
