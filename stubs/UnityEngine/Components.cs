@@ -77,7 +77,7 @@ namespace UnityEngine
 					r.m_Visible = visible;
 					foreach (Component c in go.components.ToArray())
 						if (c is MonoBehaviour && !c.destroyed && go.activeInHierarchy)
-							Messages.Send(c, visible ? "OnBecameVisible" : "OnBecameInvisible", null);
+							Messages.Send((MonoBehaviour)c, visible ? "OnBecameVisible" : "OnBecameInvisible", null);
 				}
 		}
 	}

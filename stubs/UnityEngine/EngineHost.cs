@@ -298,9 +298,7 @@ namespace UnityEngine
 							b.StopCoroutine(co);
 							continue;
 						}
-						if (co.waitingFor is Coroutine && !((Coroutine)co.waitingFor).finished)
-							continue;
-						if (co.waitingFor is WaitForSeconds && Time.time < co.resumeTime)
+						if (Time.time < co.resumeTime)
 							continue;
 						StepCoroutine(co);
 					}
@@ -342,9 +340,8 @@ namespace UnityEngine
 					co.stack.Push((IEnumerator)y);
 					continue;
 				}
-				co.waitingFor = y;
-				if (y is WaitForSeconds)
-					co.resumeTime = Time.time + ((WaitForSeconds)y).seconds;
+				// Anything else than WaitForSeconds resumes next frame.
+				co.resumeTime = y is WaitForSeconds ? Time.time + ((WaitForSeconds)y).seconds : 0;
 				return;
 			}
 		}
@@ -364,33 +361,27 @@ namespace UnityEngine
 				return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
 				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= argCount && !m.IsGenericMethod)
-					?? null;
-			if (found == null && argCount > 0)
-				found = Find(type, name, 0);
+					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= argCount && !m.IsGenericMethod);
 			cache[key] = found;
 			return found;
 		}
 
-		internal static bool Send(Component target, string name, object arg)
+		internal static void Send(MonoBehaviour target, string name, object arg)
 		{
-			if (target.GetType().Assembly == typeof(Messages).Assembly && !(target is MonoBehaviour) )
-				return false;
 			MethodInfo m = Find(target.GetType(), name, arg == null ? 0 : 1);
 			if (m == null)
-				return false;
+				return;
 			try
 			{
 				object[] args = m.GetParameters().Length == 0 ? null : new object[] { arg };
 				object result = m.Invoke(target, args);
-				if (result is IEnumerator && target is MonoBehaviour)
-					((MonoBehaviour)target).StartCoroutine((IEnumerator)result);
+				if (result is IEnumerator)
+					target.StartCoroutine((IEnumerator)result);
 			}
 			catch (TargetInvocationException e)
 			{
 				Debug.LogException(e.InnerException);
 			}
-			return true;
 		}
 	}
 }

@@ -108,7 +108,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal MonoBehaviour owner;
 		[NonSerialized] internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		[NonSerialized] internal object waitingFor;
 		[NonSerialized] internal float resumeTime;
 		[NonSerialized] internal bool finished;
 		[NonSerialized] internal int lastStep = -1;

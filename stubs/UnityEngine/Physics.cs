@@ -204,7 +204,7 @@ namespace UnityEngine
 			object arg = message == "OnCollisionEnter" ? new Collision { collider = other } : (object)other;
 			foreach (Component comp in self.gameObject.components.ToArray())
 				if (comp is MonoBehaviour && ((MonoBehaviour)comp).enabled && !comp.destroyed)
-					Messages.Send(comp, message, arg);
+					Messages.Send((MonoBehaviour)comp, message, arg);
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
