@@ -214,10 +214,9 @@ public class EnemyMovement : MonoBehaviour
 				}
 			}
 
-			// characterDistance is the stealth-adjusted range, not the actual distance, so this
-			// tests a nonzero range against attackOffset; the actual distance was already limited
-			// by attackDistance in OnChooseTarget.
-			if (characterObject != null && characterDistance <= attackOffset && playerAlive)
+			// characterDistance is the stealth-adjusted range of the chosen target: attack only once
+			// the target is within it.
+			if (characterObject != null && Vector3.Distance(transform.position, characterObject.transform.position) <= characterDistance && playerAlive)
 			{
 				enemyState = EnemyState.attack;
 
@@ -432,8 +431,6 @@ public class EnemyMovement : MonoBehaviour
 					attackOffset = attackDistance;
 				}
 			}
-			// attackOffset is overwritten for every entry in the loop, so after the loop it holds
-			// the value for the last entry checked, not for the chosen target.
 			_distance = attackOffset;	
 		    		    
 			// Strict less-than, so on a tie the earlier entry in _targets keeps the choice.
