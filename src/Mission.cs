@@ -127,14 +127,14 @@ public class Mission : MonoBehaviour
             InitializeObjectives();
             InitializeMissionMusic();
 
-            // Boat and network missions spawn no characters on this path. Only the direct-start
-            // path handles them.
+            // Network missions spawn no characters on this path. Only the direct-start path
+            // handles them.
             if (missionType == MissionType.standard || missionType == MissionType.plane)
             {
                 InitializeCharacters();
             }
 
-            if (missionType == MissionType.ski)
+            if (missionType == MissionType.ski || missionType == MissionType.boat)
             {
                 InitializeCharacters();
             }
