@@ -48,7 +48,18 @@ public class LevelFinish : MonoBehaviour {
 
 	public void OnCheckProtectObjectives()
 	{
-
+		// Every Protect objective whose object still stands is done once the finish is reached.
+		if (GameObject.Find("Mission") != null)
+		{
+			Mission _mission = GameObject.Find("Mission").GetComponent<Mission>();
+			for (int i = 1; i <= _mission.missionObjNumber; i++)
+			{
+				if (_mission.objectiveType[i] == Objective.ObjectiveType.Protect.ToString() && _mission.objectiveItems[i] != null)
+				{
+					_mission.objectiveFinished[i] = true;
+				}
+			}
+		}
 	}
 
 }
