@@ -65,6 +65,15 @@ namespace UnityEngine
 			Vector3 dir;
 			if (angle < 1e-4f)
 				dir = LerpUnclamped(na, nb, t).normalized;
+			else if (angle > Math.PI - 1e-3)
+			{
+				// (Nearly) opposite: sin(angle) is about zero, so turn about an axis perpendicular to
+				// the first vector; the z axis where it can be, so a flat vector stays flat.
+				Vector3 axis = forward - na * na.z;
+				if (axis.sqrMagnitude < 1e-6f)
+					axis = right - na * na.x;
+				dir = na * (float)Math.Cos(t * angle) + Cross(axis.normalized, na) * (float)Math.Sin(t * angle);
+			}
 			else
 			{
 				float s = (float)Math.Sin(angle);
