@@ -89,9 +89,9 @@ public class CombatTests
 	}
 
 	// A projectile as the shooters make it: an ammo prefab renamed to the clone name targets test.
-	static BulletProperties Shot(string name, Vector3 from, float vx, int damage, int shooter = 0)
+	static BulletProperties Shot(string name, Vector3 from, float vx, int damage, int shooter = 0, string prefab = "enemybullet")
 	{
-		GameObject go = Object.Instantiate(Resources.Load<GameObject>("bullets_explosions/enemybullet"), from, Quaternion.identity);
+		GameObject go = Object.Instantiate(Resources.Load<GameObject>("bullets_explosions/" + prefab), from, Quaternion.identity);
 		go.name = name;
 		go.GetComponent<Rigidbody>().velocity = new Vector3(vx, 0, 0);
 		BulletProperties b = go.GetComponent<BulletProperties>();
@@ -215,6 +215,13 @@ public class CombatTests
 		Assert.True(bullet.GetComponent<SpriteRenderer>().enabled);
 		EngineHost.RunSeconds(0.4f);
 		Assert.False(bullet.GetComponent<SpriteRenderer>().enabled);
+
+		// Nature stealth 40 narrows the attack distance of 150 to 110: a player 130 away is let be.
+		player.natureStealth = 40;
+		player.transform.position = e.transform.position + new Vector3(130, 0, 0);
+		mission._targets = new[] { player.gameObject };
+		EngineHost.RunFrames(1);
+		Assert.Equal(EnemyMovement.EnemyState.patrol, e.enemyState);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -225,6 +232,7 @@ public class CombatTests
 	{
 		Mission mission = Scene(2);
 		EnemyMovement e = Enemy("soldier_commy", 0, 0);
+		e.pickupPrefab = EnemyMovement.AfterPickupType.Uk46;
 		Shot("enemybullet(Clone)", new Vector3(-20, 0, 0), 200, 5, 2);
 		EngineHost.RunSeconds(0.15f);
 		Assert.Equal(29, e.energy);
@@ -239,7 +247,7 @@ public class CombatTests
 		Assert.Equal(200, mission.moneyAmount);
 		Assert.Equal("200", GameObject.Find("txtMoney").GetComponent<Text>().text);
 		Assert.Equal(new[] { "200" }, Texts().Skip(1));
-		Assert.Equal(new[] { 1, 1 }, new[] { Count("Health(Clone)"), Count("enemy_dead(Clone)") });
+		Assert.Equal(new[] { 1, 1 }, new[] { Count("Uk46(Clone)"), Count("enemy_dead(Clone)") });
 		Assert.Contains("ACH_BUTCHER", SteamUserStats.stored);
 		Assert.Empty(EngineHost.exceptions);
 	}
@@ -521,8 +529,8 @@ public class CombatTests
 	public void ProjectilesRicochetAndDisappear()
 	{
 		Scene();
-		BulletProperties lone = Shot("enemybullet(Clone)", new Vector3(0, 100, 0), 200, 1);
-		BulletProperties mine = Shot("bullet(Clone)", new Vector3(-20, 0, 0), 200, 1), theirs = Shot("enemybullet(Clone)", new Vector3(20, 0, 0), -200, 1);
+		BulletProperties lone = Shot("bullet(Clone)", new Vector3(0, 100, 0), 200, 1, 0, "bullet_Ak46");
+		BulletProperties mine = Shot("bullet(Clone)", new Vector3(-20, 0, 0), 200, 1, 0, "bullet_Pistol"), theirs = Shot("enemybullet(Clone)", new Vector3(20, 0, 0), -200, 1);
 		EngineHost.RunSeconds(0.1f);
 		Assert.False(mine.GetComponent<SpriteRenderer>().enabled || theirs.GetComponent<SpriteRenderer>().enabled);
 		Assert.True(lone.GetComponent<SpriteRenderer>().enabled);

@@ -69,12 +69,13 @@ public class MissionTests
 	{
 		GameManager.currentMoney = 50;
 		Mission mission = MissionScene.Build(1, 1, 3);
+		mission.missionType = Mission.MissionType.boat;
 		MissionScene.Prop("tank", new Vector3(60, 0, -0.1f), 10, true);
 		MissionScene.Prop("radar", new Vector3(60, 60, -0.1f), 10, true);
 		EngineHost.RunSeconds(0.45f);
 		Assert.Null(GameObject.Find("Player0"));
 
-		MissionScene.Start();
+		Assert.Equal(CharacterMovement.CharacterState.onboat, MissionScene.Start()[0].characterState);
 		Assert.Null(GameObject.Find("Player1"));
 		Assert.Equal(0, GameManager.currentMoney);
 		Assert.Equal(GameManager.GameState.mission, GameManager.gameState);
@@ -358,7 +359,8 @@ public class MissionTests
 	[Fact]
 	public void GroupObjectiveCountsDownAndTheJeepPointerFinishes()
 	{
-		Mission mission = MissionScene.Build(1, 1, 2);
+		Mission mission = MissionScene.Build(1, 1, 3);
+		MissionScene.Add("hostage", new Vector3(-100, 100, 0), typeof(Objective)).GetComponent<Objective>().missionObjective = Objective.ObjectiveType.Protect;
 		Objective squad = MissionScene.Add("squad", new Vector3(100, 100, 0), typeof(Objective)).GetComponent<Objective>();
 		squad.missionObjective = Objective.ObjectiveType.Eliminate;
 		squad.alias = "squad";

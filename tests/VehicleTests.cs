@@ -211,6 +211,16 @@ public class VehicleTests
 		EngineHost.RunSeconds(2f);
 		Assert.Equal(72f, body.velocity.x, 1);
 		Assert.Equal(72f, body.velocity.y, 1);
+
+		// Rolling left, the stick turns straight back: the speed eases round to the right.
+		pad.SetAxis("Move Horizontal", -1);
+		pad.SetAxis("Move Vertical", 0);
+		EngineHost.RunSeconds(2f);
+		pad.SetAxis("Move Horizontal", 1);
+		EngineHost.RunSeconds(0.25f);
+		Assert.InRange(body.velocity.magnitude, 0f, 120f);
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(120f, body.velocity.x, 1);
 	}
 
 	[Fact]
