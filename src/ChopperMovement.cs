@@ -24,19 +24,18 @@ public class ChopperMovement : MonoBehaviour {
 	public bool godMode;
 
 	/// <summary>
-	/// Prefab names that are null leave the matching field as set in the Inspector; an empty name
-	/// still triggers a load under the folder path.
+	/// Prefab names that are null or empty leave the matching field as set in the Inspector.
 	/// </summary>
 	void Start () {
-		if (propExplosionName != null)
+		if (!string.IsNullOrEmpty(propExplosionName))
 		{
 			destructionPrefab = Resources.Load<GameObject>("bullets_explosions/" + propExplosionName);
 		}
-		if (damagePrefabName!=null)
+		if (!string.IsNullOrEmpty(damagePrefabName))
 		{
 		damagePrefab = Resources.Load<GameObject>("bullets_explosions/" + damagePrefabName);
 		}
-		if (propAfterSprite!=null)
+		if (!string.IsNullOrEmpty(propAfterSprite))
 		{
 		afterSprite = Resources.Load<GameObject>(propAfterSprite);
 		}

@@ -139,9 +139,9 @@ public class EnemyMovement : MonoBehaviour
 			missionComponent = GameObject.Find("Mission").GetComponent<Mission>();
 		}
 
-		if (bloodPrefabName != null) bloodPrefab = Resources.Load<GameObject>("bullets_explosions/"+bloodPrefabName);
-		if (deadPrefabName != null) deadPrefab = Resources.Load<GameObject>("bullets_explosions/"+deadPrefabName);
-		if (gunAmmoName != null) gunAmmo = Resources.Load<GameObject>("bullets_explosions/"+gunAmmoName);
+		if (!string.IsNullOrEmpty(bloodPrefabName)) bloodPrefab = Resources.Load<GameObject>("bullets_explosions/"+bloodPrefabName);
+		if (!string.IsNullOrEmpty(deadPrefabName)) deadPrefab = Resources.Load<GameObject>("bullets_explosions/"+deadPrefabName);
+		if (!string.IsNullOrEmpty(gunAmmoName)) gunAmmo = Resources.Load<GameObject>("bullets_explosions/"+gunAmmoName);
 
 		enemyAlive = true;
 		inShooting = false;
@@ -434,7 +434,7 @@ public class EnemyMovement : MonoBehaviour
 			_distance = attackOffset;	
 		    		    
 			// Strict less-than, so on a tie the earlier entry in _targets keeps the choice.
-			if (Vector3.Distance(transform.position, obj.transform.position) < _prevDistance)
+			if (obj != null && Vector3.Distance(transform.position, obj.transform.position) < _prevDistance)
 			{
 				_distanceToReturn = _distance;
 				characterObject = obj;
@@ -549,8 +549,11 @@ public class EnemyMovement : MonoBehaviour
 		{
 			if (GameManager.goreOff == 0)
 			{
-				GameObject hitPrefabClone = Instantiate(bloodPrefab, transform.position, transform.rotation) as GameObject;
-				hitPrefabClone.transform.rotation = Quaternion.Euler(0, 0, zRotAngle);
+				if (bloodPrefab != null)
+				{
+					GameObject hitPrefabClone = Instantiate(bloodPrefab, transform.position, transform.rotation) as GameObject;
+					hitPrefabClone.transform.rotation = Quaternion.Euler(0, 0, zRotAngle);
+				}
 
 				GameObject bloodSplatterClone = Instantiate(Resources.Load<GameObject>(splatterObject), bloodSplatterPosition, transform.rotation) as GameObject;
 			}

@@ -58,9 +58,9 @@ public class EnemySpawner : MonoBehaviour
 			enemyObject.name = enemyType.ToString();
 			enemyObject.GetComponent<EnemyMovement>().enemyVisible = true;
 		}
-		// An exact match is tested, so with enemyNumber left at 0 the spawner never destroys
-		// itself once a spawn has happened and keeps spawning for as long as it is enabled.
-		if(enemyCounter == enemyNumber)
+		// With enemyNumber left at 0 the spawner never destroys itself and keeps spawning for as
+		// long as it is enabled.
+		if(enemyNumber > 0 && enemyCounter == enemyNumber)
 		{
 			StopAllCoroutines();
 			Destroy (gameObject);

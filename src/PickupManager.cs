@@ -36,9 +36,9 @@ public class PickupManager : MonoBehaviour {
 			JeepMovement jMovement = other.gameObject.transform.parent.gameObject.GetComponent<JeepMovement> ();
 			JeepMovement jMove = other.gameObject.transform.parent.gameObject.GetComponent<JeepMovement> ();
 			
-			if (pickupElement != PickupType.Health) {
-				// Every non-health pickup adds its money value plus 50 per difficulty level, e.g.
-				// 100 at difficulty 2 gives 200.
+			if (pickupElement == PickupType.Grenade) {
+				// A grenade, the only paying pickup a jeep takes, adds its money value plus 50 per
+				// difficulty level, e.g. 100 at difficulty 2 gives 200.
 				GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount += moneyValue + (GameManager.difficulty * 50);
 				GameObject.Find ("txtMoney").GetComponent<Text> ().text = GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount.ToString ();
 			}
@@ -190,7 +190,7 @@ public class PickupManager : MonoBehaviour {
 			
 			//Weapons
 			if (pickupElement == PickupType.Uk46 || pickupElement == PickupType.N17 || pickupElement == PickupType.OUG
-			    || pickupElement == PickupType.Pistol || pickupElement == PickupType.Silencer || pickupElement == PickupType.RPG || pickupElement == PickupType.Beamer) {
+			    || pickupElement == PickupType.Pistol || pickupElement == PickupType.Silencer || pickupElement == PickupType.RPG || pickupElement == PickupType.Flamethrower || pickupElement == PickupType.Beamer) {
 				markForDestruction = true;
 				string weaponPickupName = pickupElement.ToString ();
 				

@@ -26,30 +26,31 @@ public class PropLife : MonoBehaviour
 
     public int _dmgBullet;
 	public bool isShaking;
+	bool isDestroyed;
 
 	public string fireType;
 	
 	void Start () 
 	{
 
-		// Unity serializes empty strings rather than null, so these loads run with an empty name
-		// and yield null prefabs; the later null checks cover that.
-		if (propExplosionName != null) 
+		// Unity serializes empty strings rather than null, so an empty name keeps the prefab set
+		// in the Inspector.
+		if (!string.IsNullOrEmpty(propExplosionName)) 
 		{
 			destructionPrefab = Resources.Load<GameObject>("bullets_explosions/" + propExplosionName);
 		}
 
-		if (damagePrefabName != null) 
+		if (!string.IsNullOrEmpty(damagePrefabName)) 
 		{
 			damagePrefab = Resources.Load<GameObject>("bullets_explosions/" + damagePrefabName);
 		}
 
-        if (propAfterSprite != null)
+        if (!string.IsNullOrEmpty(propAfterSprite))
         {
             afterSprite = Resources.Load<GameObject>(propAfterSprite);
         }
 
-        if (propAfterRuin != null)
+        if (!string.IsNullOrEmpty(propAfterRuin))
         {
             afterRuin = Resources.Load<GameObject>("bullets_explosions/" + propAfterRuin);
         }
@@ -102,7 +103,7 @@ public class PropLife : MonoBehaviour
 		isShaking = true;
 		if (gameObject != null) 
 		{
-			transform.DOPunchPosition(new Vector3(1f, 1f, transform.position.z), 0.3f, 3, 1f);
+			transform.DOPunchPosition(new Vector3(1f, 1f, 0f), 0.3f, 3, 1f);
 		}
 		yield return new WaitForSeconds(0.1f);
 		isShaking = false;
@@ -126,10 +127,11 @@ public class PropLife : MonoBehaviour
 		}
 
 		//Prop are completely destroyed
-		if (energy <= 0) 
+		if (energy <= 0 && !isDestroyed) 
 		{
-			// Untagging and disabling colliders first stops further hits from running destruction
-			// again during the 0.2 s before Destroy.
+			// The flag stops further hits from running destruction again during the 0.2 s before
+			// Destroy; untagging and disabling colliders keeps explosions and bullets off it.
+			isDestroyed = true;
 			gameObject.tag = "Untagged";
 
 			if (gameObject.GetComponent<BoxCollider>() != null)
@@ -165,19 +167,19 @@ public class PropLife : MonoBehaviour
 				// destroys itself after 3 s.
 				GameObject _sfx = Instantiate (GameObject.Find ("sfx_object"), this.transform.position, this.transform.rotation) as GameObject;
 				_sfx.GetComponent<SFXObject> ().OnPlaySound ("grenade", 3f);
+			}
 
-				if (GameObject.Find ("Mission") != null) 
-				{
-					// Payout rises with difficulty: moneyValue 100 at difficulty 2 gives 200.
-					GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount += moneyValue + GameManager.difficulty * 50;
-					GameManager.currentMoney = GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount;
-				}
+			if (GameObject.Find ("Mission") != null) 
+			{
+				// Payout rises with difficulty: moneyValue 100 at difficulty 2 gives 200.
+				GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount += moneyValue + GameManager.difficulty * 50;
+				GameManager.currentMoney = GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount;
+			}
 
-				if (GameObject.Find ("txtMoney") != null) 
-				{
-					GameObject.Find ("txtMoney").GetComponent<Text> ().text = 
-						GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount.ToString ();
-				}
+			if (GameObject.Find ("txtMoney") != null) 
+			{
+				GameObject.Find ("txtMoney").GetComponent<Text> ().text = 
+					GameObject.Find ("Mission").GetComponent<Mission> ().moneyAmount.ToString ();
 			}
 
             if (afterSprite != null)

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Each sprite switches its own SpriteRenderer as cameras gain or lose sight of it.
+/// Each sprite switches the rendering of its own SpriteRenderer as cameras gain or lose sight of
+/// it; the renderer stays enabled, so it keeps receiving these callbacks.
 /// </summary>
 public class SpriteOcclusion : MonoBehaviour 
 {
@@ -9,12 +10,12 @@ public class SpriteOcclusion : MonoBehaviour
 	void OnBecameVisible()
 	{
 		(gameObject.GetComponent<SpriteRenderer>())
-			.enabled = true;
+			.forceRenderingOff = false;
 	}
 	
 	void OnBecameInvisible()
 	{
 		(gameObject.GetComponent<SpriteRenderer>())
-			.enabled = false;
+			.forceRenderingOff = true;
 	}
 }

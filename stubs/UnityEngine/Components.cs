@@ -61,6 +61,8 @@ namespace UnityEngine
 		bool m_Enabled = true;
 		[NonSerialized] bool m_Visible;
 		public int sortingOrder;
+		// Stops drawing only: the renderer stays enabled and keeps its visibility callbacks.
+		public bool forceRenderingOff;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
