@@ -52,9 +52,10 @@ public class CSVReader : MonoBehaviour
 					} else {
 						fields.Add(field_builder.ToString());
 						field_builder.Length = 0;
-						// A trailing comma at end of input flushes the line here with an empty
-						// last field.
-						if (c == '\n' || i == length) {
+						// A newline, or a closing quote at end of input, ends the line; a trailing
+						// comma at end of input leaves it to the flush after the loop, which adds
+						// the empty last field.
+						if (c != ',') {
 							line_reader(line_index++, fields);
 							fields.Clear();
 						} 

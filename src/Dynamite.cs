@@ -67,7 +67,7 @@ public class Dynamite : MonoBehaviour {
 				GameObject propExplosionPrefab = Resources.Load<GameObject>("bullets_explosions/burning_enemy_complete");
 				
 				// explosion effect may not instantiate when the enemy is wounded on a wall
-				if (!enemySoldier.name.Contains("wildcat")  && !enemySoldier.name.Contains("drone") && !enemySoldier.name.Contains("spider") && !gameObject.name.Contains("pumpkin"))
+				if (!enemySoldier.name.Contains("wildcat")  && !enemySoldier.name.Contains("drone") && !enemySoldier.name.Contains("spider") && !enemySoldier.name.Contains("pumpkin"))
 				{
 					GameObject bulletExplosion = Instantiate(propExplosionPrefab, enemySoldier.transform.position, transform.rotation) as GameObject;
 				}
@@ -88,7 +88,7 @@ public class Dynamite : MonoBehaviour {
 				
 				if (!obj.GetComponent<PropLife>().isShaking && GameManager.gameEdition != "Mobile")
 				{
-					StartCoroutine(obj.GetComponent<PropLife>().ShakeProp());
+					obj.GetComponent<PropLife>().StartCoroutine(obj.GetComponent<PropLife>().ShakeProp());
 				}
 			
 				obj.GetComponent<PropLife>().DestroyCheck();

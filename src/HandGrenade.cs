@@ -85,9 +85,9 @@ public class HandGrenade : MonoBehaviour
 					enemy.GetComponent<EnemyMovement>().lastHit = "explosive";
 					enemy.GetComponent<EnemyMovement>().EnemyDie();
 					GameObject burningEnemy_temp = Resources.Load<GameObject>("bullets_explosions/burning_enemy_complete");
-					// Mechanical and animal enemies, and pumpkin grenades, leave no burning
-					// corpse. The check in the other branch does not exclude spiders.
-					if(!enemy.name.Contains("wildcat") && !enemy.name.Contains("drone") && !enemy.name.Contains ("spider") && !gameObject.name.Contains("pumpkin"))
+					// Mechanical and animal enemies, and pumpkins, leave no burning corpse. The check
+					// in the other branch does not exclude spiders.
+					if(!enemy.name.Contains("wildcat") && !enemy.name.Contains("drone") && !enemy.name.Contains ("spider") && !enemy.name.Contains("pumpkin"))
 					{
 						GameObject burningEnemy = Instantiate (burningEnemy_temp, enemy.transform.position, transform.rotation) as GameObject;
 					}
@@ -101,7 +101,7 @@ public class HandGrenade : MonoBehaviour
 					if(enemy.GetComponent<EnemyMovement>().energy <= 0)
 					{							
 						GameObject burningEnemy_temp = Resources.Load<GameObject>("bullets_explosions/burning_enemy_complete");
-						if(!enemy.name.Contains("wildcat") && !enemy.name.Contains("drone") && !gameObject.name.Contains("pumpkin"))
+						if(!enemy.name.Contains("wildcat") && !enemy.name.Contains("drone") && !enemy.name.Contains("pumpkin"))
 						{
 							GameObject burningEnemy = Instantiate (burningEnemy_temp, enemy.transform.position, transform.rotation) as GameObject;
 						}
@@ -135,7 +135,7 @@ public class HandGrenade : MonoBehaviour
 				}
 				if(prop.GetComponent<PropLife>()!=null && !prop.GetComponent<PropLife>().isShaking && GameManager.gameEdition!="Mobile")
 				{
-					StartCoroutine(prop.GetComponent<PropLife>().ShakeProp());
+					prop.GetComponent<PropLife>().StartCoroutine(prop.GetComponent<PropLife>().ShakeProp());
 				}
 				if(prop.GetComponent<PropLife>()!=null)
 				{

@@ -41,7 +41,7 @@ public class Missile : MonoBehaviour {
 
 				GameObject _carriedBurningObject = (GameObject)Resources.Load ("bullets_explosions/burning_enemy_complete");		
 				//if enemy not droid burn it
-				if(!_enemy.name.Contains("wildcat") && !_enemy.name.Contains("drone") && !_enemy.name.Contains("spider") && !gameObject.name.Contains("pumpkin"))
+				if(!_enemy.name.Contains("wildcat") && !_enemy.name.Contains("drone") && !_enemy.name.Contains("spider") && !_enemy.name.Contains("pumpkin"))
 				{
 					GameObject _burningObject = Instantiate(_carriedBurningObject, _enemy.transform.position, transform.rotation) as GameObject;
 				}

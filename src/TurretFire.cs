@@ -82,8 +82,8 @@ public class TurretFire : MonoBehaviour {
 			if(Vector3.Distance(transform.position, obj.transform.position) < theDistance){
 				closestDistance = Vector3.Distance(transform.position, obj.transform.position);
 				characterObject = obj;
+				theDistance = Vector3.Distance(transform.position, obj.transform.position);
 			}
-			theDistance = Vector3.Distance(transform.position, obj.transform.position);
 		}
 		return closestDistance;
 	}
