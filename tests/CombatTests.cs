@@ -222,6 +222,15 @@ public class CombatTests
 		mission._targets = new[] { player.gameObject };
 		EngineHost.RunFrames(1);
 		Assert.Equal(EnemyMovement.EnemyState.patrol, e.enemyState);
+
+		// A nearer target destroyed while still listed is passed over for the live one.
+		other.transform.position = e.transform.position - new Vector3(50, 0, 0);
+		player.transform.position = e.transform.position + new Vector3(100, 0, 0);
+		mission._targets = new[] { other.gameObject, player.gameObject };
+		Object.Destroy(other.gameObject);
+		EngineHost.RunFrames(2);
+		Assert.Equal(EnemyMovement.EnemyState.attack, e.enemyState);
+		Assert.Same(player.gameObject, e.characterObject);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -249,6 +258,17 @@ public class CombatTests
 		Assert.Equal(new[] { "200" }, Texts().Skip(1));
 		Assert.Equal(new[] { 1, 1 }, new[] { Count("Uk46(Clone)"), Count("enemy_dead(Clone)") });
 		Assert.Contains("ACH_BUTCHER", SteamUserStats.stored);
+
+		// A chopper bumping a soldier whose blood is missing still costs it 30.
+		EnemyMovement bumped = Enemy("soldier_commy", 200, 0);
+		bumped.bloodPrefab = null;
+		GameObject chopper = new GameObject("Chopper", typeof(BoxCollider));
+		chopper.tag = "Player";
+		chopper.GetComponent<BoxCollider>().isTrigger = true;
+		chopper.AddComponent<ChopperMovement>().enabled = false;
+		chopper.transform.position = bumped.transform.position;
+		EngineHost.RunFrames(2);
+		Assert.Equal(0, bumped.energy);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -266,6 +286,14 @@ public class CombatTests
 		s.spawnInterval = 0.5f;
 		s.enemyType = EnemySpawner.EnemyType.soldier_nato;
 		go.SetActive(true);
+		// With enemyNumber 0, one waits for a player however long, then keeps spawning.
+		GameObject open = Zone("open spawner", 300, 0, true);
+		open.GetComponent<BoxCollider>().size = new Vector3(60, 60, 10);
+		open.SetActive(false);
+		EnemySpawner endless = open.AddComponent<EnemySpawner>();
+		endless.spawnInterval = 0.5f;
+		endless.enemyType = EnemySpawner.EnemyType.soldier_commy;
+		open.SetActive(true);
 		CharacterMovement p = Player(-100, 0);
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(0, Count("soldier_nato"));
@@ -279,6 +307,10 @@ public class CombatTests
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(2, Count("soldier_nato"));
 		Assert.True(GameObject.Find("soldier_nato").GetComponent<EnemyMovement>().enemyVisible);
+		Assert.True(endless != null);
+		p.transform.position = open.transform.position;
+		EngineHost.RunSeconds(1.2f);
+		Assert.Equal(2, Count("soldier_commy"));
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -351,6 +383,22 @@ public class CombatTests
 		Assert.Contains("150", Texts().Skip(1));
 		EngineHost.RunSeconds(0.2f);
 		Assert.True(prop == null);
+
+		// A barrel with no destruction effect and a capsule collider, hit by two bullets at once,
+		// is counted and paid once.
+		GameObject barrel = new GameObject("barrel", typeof(CapsuleCollider), typeof(SpriteRenderer));
+		barrel.tag = "prop";
+		barrel.GetComponent<CapsuleCollider>().radius = 5;
+		PropLife b = barrel.AddComponent<PropLife>();
+		b.energy = 10;
+		b.moneyValue = 100;
+		b.fireType = "";
+		Shot("bullet(Clone)", new Vector3(-20, 0, 0), 200, 10);
+		Shot("bullet(Clone)", new Vector3(20, 0, 0), -200, 10);
+		EngineHost.RunSeconds(0.15f);
+		Assert.Equal(2, GameManager.currentObjectsNumber);
+		Assert.Equal(300, mission.moneyAmount);
+		Assert.Equal("300", GameObject.Find("txtMoney").GetComponent<Text>().text);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -389,7 +437,7 @@ public class CombatTests
 	public void PlayerWalksOverPickupsAndTakesThem()
 	{
 		Mission mission = Scene(1);
-		CharacterMovement p = Player(-50, 0, "Knife", "Pistol", "Uk46");
+		CharacterMovement p = Player(-50, 0, "Knife", "Pistol", "Uk46", "Flamethrower");
 		p.characterEnergy = 60;
 		Pickup("Health", -20);
 		Pickup("AmmoPistol", 0);
@@ -399,13 +447,21 @@ public class CombatTests
 		EngineHost.RunSeconds(0.6f);
 
 		Assert.Equal(80, p.characterEnergy);
-		Assert.Equal(new[] { 0, 50, 30 }, p.weaponInventory.Select(w => w.GetComponent<WeaponProperties>().ammoQuantity));
+		Assert.Equal(new[] { 0, 50, 30, 0 }, p.weaponInventory.Select(w => w.GetComponent<WeaponProperties>().ammoQuantity));
 		Assert.Equal(1, p.GetComponent<CharacterShoot>().bombQuantity);
 		Assert.True(p.weaponInventory[2].GetComponent<WeaponProperties>().weaponUnlocked);
 		Assert.Equal("Uk46", p.weapon);
 		Assert.Equal(225, mission.moneyAmount);
 		Assert.Equal("225", GameObject.Find("txtMoney").GetComponent<Text>().text);
 		Assert.Equal(new[] { "Health: +20", "Pistol ammo: +50", "Grenade: +1", "Uk46: +30" }, Texts().Skip(1));
+
+		// A flamethrower is taken like the other weapons, once.
+		PickupManager flamer = Pickup("Flamethrower", 100);
+		EngineHost.RunSeconds(0.3f);
+		Assert.True(p.weaponInventory[3].GetComponent<WeaponProperties>().weaponUnlocked);
+		Assert.Equal("Flamethrower", p.weapon);
+		Assert.Equal(30, p.weaponInventory[3].GetComponent<WeaponProperties>().ammoQuantity);
+		Assert.False(flamer.GetComponent<BoxCollider>().enabled);
 		EngineHost.RunSeconds(2f);
 		Assert.Equal(0, Count("Grenade(Clone)"));
 		Assert.Empty(EngineHost.exceptions);

@@ -498,6 +498,12 @@ public class MissionTests
 		Assert.Equal(10, body.GetComponent<SpriteRenderer>().sortingOrder);
 		Assert.Equal(4, crate.GetComponent<SpriteRenderer>().sortingOrder);
 		Assert.False(body.GetComponent<OrderZ>().objectVisible);
-		Assert.False(tree.GetComponent<SpriteRenderer>().enabled);
+		Assert.True(tree.GetComponent<SpriteRenderer>().forceRenderingOff);
+		Assert.True(tree.GetComponent<SpriteRenderer>().enabled);
+
+		// Back in view, the tree is drawn again.
+		tree.transform.position = new Vector3(0, 50, 0);
+		EngineHost.RunFrames(1);
+		Assert.False(tree.GetComponent<SpriteRenderer>().forceRenderingOff);
 	}
 }

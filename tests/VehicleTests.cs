@@ -254,6 +254,22 @@ public class VehicleTests
 		Assert.Equal(0, jeep.bombQuantity);
 		Assert.Equal("0", Text("txtGrenade0"));
 		Assert.Equal(3, Count(typeof(HandGrenade)));
+
+		// A grenade pickup is taken and paid once; ammo, which a jeep does not take, pays nothing
+		// however often it is driven over.
+		new GameObject("txtMoney", typeof(Text));
+		Object.Instantiate(Resources.Load<PickupManager>("pickups/Grenade"), jeep.transform.position, Quaternion.identity);
+		PickupManager ammo = Object.Instantiate(Resources.Load<PickupManager>("pickups/AmmoPistol"), jeep.transform.position, Quaternion.identity);
+		for (int pass = 0; pass < 2; pass++)
+		{
+			EngineHost.RunFrames(2);
+			ammo.transform.position += new Vector3(100, 0, 0);
+			EngineHost.RunFrames(2);
+			ammo.transform.position -= new Vector3(100, 0, 0);
+		}
+		Assert.Equal(1, jeep.bombQuantity);
+		Assert.Equal(25, GameObject.Find("Mission").GetComponent<Mission>().moneyAmount);
+		Assert.True(ammo.GetComponent<BoxCollider>().enabled);
 	}
 
 	[Theory]
@@ -327,6 +343,12 @@ public class VehicleTests
 	{
 		Mission mission = Scene(Mission.MissionType.special);
 		ChopperMovement chopper = Chopper(godMode);
+		if (godMode)
+		{
+			// The damage effect set in the Inspector, its name left empty.
+			chopper.damagePrefabName = "";
+			chopper.damagePrefab = Resources.Load<GameObject>("bullets_explosions/grenade_explosion");
+		}
 		EngineHost.RunSeconds(0.6f);
 		SpriteRenderer body = GameObject.Find("chopper_body").GetComponent<SpriteRenderer>();
 		GameObject camera = GameObject.Find("Main Camera");
