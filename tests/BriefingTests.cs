@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J10 and J11: CharacterSelect joins the players, PlayerSelect with Briefing picks the character and
+// CharacterSelect joins the players, PlayerSelect with Briefing picks the character and
 // counts down to the mission, in scene "briefing".
 public class BriefingTests
 {

@@ -4,12 +4,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6, the combat world: J21 explosives, J22 enemies, J23 props, J24 pickups, J29 tutorials,
-// J30 teleport, J32 motion, J33 projectiles. Each scene holds only the objects the scripts look for;
+// The combat world: explosives, enemies, props, pickups, tutorials, teleport, motion and
+// projectiles. Each scene holds only the objects the scripts look for;
 // the stand-in's physics delivers the hits and triggers.
 public class CombatTests
 {
-	// sfx_object, txtMoney and Mission. Mission's own start belongs to the mission job: its component
+	// sfx_object, txtMoney and Mission. Mission's own start is tested with the missions: its component
 	// stays disabled, holding the fields the combat scripts read.
 	static Mission Scene(int difficulty = 0)
 	{
@@ -28,7 +28,7 @@ public class CombatTests
 	}
 
 	// A player as the combat scripts read it: tag, body, the fields of CharacterMovement and
-	// CharacterShoot (their own start is the on-foot job's) and a weapon inventory.
+	// CharacterShoot (their own start is tested on foot) and a weapon inventory.
 	static CharacterMovement Player(float x, float y, params string[] weapons)
 	{
 		GameObject go = new GameObject("Player0", typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource), typeof(CharacterShoot), typeof(CharacterMovement));
@@ -113,7 +113,7 @@ public class CombatTests
 
 	static Vector3 Velocity(Component c) { return c.GetComponent<Rigidbody>().velocity; }
 
-	// J21: a player's grenade blows after its fuse: enemies within 66 die (burning, except robots
+	// A player's grenade blows after its fuse: enemies within 66 die (burning, except robots
 	// and spiders), props and players within 44 lose 50 and 10; four kills unlock ACH_BOMBERMAN.
 	[Fact]
 	public void PlayerGrenadeKillsWithin66AndHurtsPropsAndPlayersWithin44()
@@ -138,7 +138,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J21: dynamite blows after five ticks: enemies within 100 die whatever their energy, props
+	// Dynamite blows after five ticks: enemies within 100 die whatever their energy, props
 	// within 100 lose 100, players within 44 lose 10 + 20 x difficulty.
 	[Fact]
 	public void DynamiteKillsWithin100AndHurtsPlayersWithin44ByDifficulty()
@@ -160,7 +160,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J21: a missile blows where it hits (enemies within 66 die, a drone without burning); an
+	// A missile blows where it hits (enemies within 66 die, a drone without burning); an
 	// enemy's grenade costs enemies 1 and kills none, players lose 10 less their resistance.
 	[Fact]
 	public void MissileBlowsOnImpactAndSoldierGrenadesSpareEnemies()
@@ -187,7 +187,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J22: a patrolling soldier comes into the camera's trigger, picks the player within its attack
+	// A patrolling soldier comes into the camera's trigger, picks the player within its attack
 	// distance, faces it, closes in and fires enemy bullets that reach it.
 	[Fact]
 	public void SoldierInViewChasesAndShootsTheNearestPlayer()
@@ -234,7 +234,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J22: enemy fire costs an enemy 1 whatever its damage; two stabs that kill at once count one
+	// Enemy fire costs an enemy 1 whatever its damage; two stabs that kill at once count one
 	// kill, pay moneyValue + 50 x difficulty once, drop the pickup and body, unlock ACH_BUTCHER.
 	[Fact]
 	public void EnemyFireCostsOneAndAKillPaysOnce()
@@ -272,7 +272,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J22: a spawner spawns each interval only while a player is inside its trigger and removes
+	// A spawner spawns each interval only while a player is inside its trigger and removes
 	// itself at enemyNumber.
 	[Fact]
 	public void SpawnerSpawnsWhileAPlayerIsInsideAndStopsAtEnemyNumber()
@@ -314,7 +314,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J22: a spider nest flags its animator while a player is within spawnDistance and spawns a
+	// A spider nest flags its animator while a player is within spawnDistance and spawns a
 	// visible spider on its animation event; a turret turns to a player within 180 and fires.
 	[Fact]
 	public void SpiderNestAndTurretReactToANearPlayer()
@@ -359,7 +359,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J23: bullets cost a prop energy; one fire appears once it is below half; at 0 it is counted,
+	// Bullets cost a prop energy; one fire appears once it is below half; at 0 it is counted,
 	// pays moneyValue + 50 x difficulty into txtMoney, shows the amount and is removed.
 	[Fact]
 	public void PropBurnsOnceBelowHalfAndPaysWhenDestroyed()
@@ -402,7 +402,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J22, J23: the members of a group objective report as they fall; the objective is finished
+	// The members of a group objective report as they fall; the objective is finished
 	// only when its count reaches zero.
 	[Fact]
 	public void GroupObjectiveCompletesOnlyAtZero()
@@ -431,7 +431,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J24: a player walking over pickups takes health +20, ammo +50 for its weapon, a grenade and a
+	// A player walking over pickups takes health +20, ammo +50 for its weapon, a grenade and a
 	// locked weapon (unlocked, equipped, +30), money + 50 x difficulty, a floating text each.
 	[Fact]
 	public void PlayerWalksOverPickupsAndTakesThem()
@@ -467,7 +467,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J24: health stops at 100, grenades at 99, ammo at 999; a health pickup at full health stays
+	// Health stops at 100, grenades at 99, ammo at 999; a health pickup at full health stays
 	// and says txt_yourhealth, to be taken later.
 	[Fact]
 	public void PickupsStopAtTheirCapsAndHealthWaitsAtFullHealth()
@@ -496,7 +496,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J29: walking into a tutorial completes it and shows its panel while inside; a gun target
+	// Walking into a tutorial completes it and shows its panel while inside; a gun target
 	// completes on a bullet(Clone); tut_block_1 stays (with a hint on a bump) until 1 and 2 are done.
 	[Fact]
 	public void TutorialBlockOpensOnlyWhenBothTutorialsAreDone()
@@ -536,7 +536,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J30: a player entering a teleport lands 28 right of the other side, and 28 lower as well when
+	// A player entering a teleport lands 28 right of the other side, and 28 lower as well when
 	// that side is an entry; both sides are off for 1 s.
 	[Fact]
 	public void TeleportLandsBesideTheOtherSide()
@@ -561,7 +561,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J32: Rotate turns 100 degrees a second about Y; JetMove flies right at 50 a second in a
+	// Rotate turns 100 degrees a second about Y; JetMove flies right at 50 a second in a
 	// mission and stands still otherwise.
 	[Fact]
 	public void RotateSpinsAndJetFliesOnlyInAMission()
@@ -579,7 +579,7 @@ public class CombatTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J33: a projectile leaves a ricochet just before its timeToDestroy; on a collision it is hidden
+	// A projectile leaves a ricochet just before its timeToDestroy; on a collision it is hidden
 	// at once, with a ricochet only where a player's bullet meets a bullet.
 	[Fact]
 	public void ProjectilesRicochetAndDisappear()

@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using State = GameManager.GameState;
 
-// Issue 3: menus, language and settings (J4, J5, J7, J8, J9, J12..J17).
+// Menus, language and settings.
 public class MenuTests
 {
 	static GameObject Obj(string name, GameObject parent = null)

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J18, J19, J20, J25, J26, J31: a mission scene built in code, players spawned by Mission from the real prefab.
+// A mission scene built in code, players spawned by Mission from the real prefab.
 public class MissionTests
 {
 	static Controller Keyboard { get { return MissionScene.Keyboard; } }
@@ -188,7 +188,6 @@ public class MissionTests
 		Assert.Null(GameObject.Find("pumpkin"));
 	}
 
-	// J19
 	[Fact]
 	public void OnFootSpawnsBodyAndWeaponsThenMovesAndFacesTheMouse()
 	{
@@ -276,7 +275,6 @@ public class MissionTests
 		Assert.Equal(1, player.weaponIndex);
 	}
 
-	// J20
 	[Fact]
 	public void FireSpawnsTheWeaponsBulletAlongTheAim()
 	{
@@ -355,7 +353,6 @@ public class MissionTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J25
 	[Fact]
 	public void GroupObjectiveCountsDownAndTheJeepPointerFinishes()
 	{
@@ -393,7 +390,6 @@ public class MissionTests
 		Assert.True(GameObject.Find("CameraTarget").GetComponent<CameraTarget>().missionFinished);
 	}
 
-	// J26
 	[Fact]
 	public void CameraFollowsOnePlayerShakesFallsBackToDeathPointAndShowsChunks()
 	{
@@ -466,7 +462,6 @@ public class MissionTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// J31
 	[Fact]
 	public void DrawOrderFollowsHeightAndSpritesHideOutOfView()
 	{

@@ -3,7 +3,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: achievements, network players, log overlay (J3, J34, J35).
+// Achievements, network players, log overlay.
 public class PlatformTests
 {
 	static void Clear(int from, int to, int difficulty)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J2: GameManager.OnSaveGame, OnLoadGame, SetFullScreen, SetWindow.
+// GameManager.OnSaveGame, OnLoadGame, SetFullScreen, SetWindow.
 public class SaveLoadTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J1: SplashManager.Start on the first scene.
+// SplashManager.Start on the first scene.
 public class StartupTests
 {
 	static SplashManager Splash(bool showSplash)

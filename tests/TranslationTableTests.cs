@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J6: Localization.SaveToCSV and LoadFromCSV through CSVReader; J36: MultiKeyDictionary.
+// Localization.SaveToCSV and LoadFromCSV through CSVReader; MultiKeyDictionary.
 public class TranslationTableTests
 {
 	[Fact]

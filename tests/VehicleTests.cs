@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J27: JeepMovement on characters/Jeep, spawned by Mission. J28: ChopperMovement and ChopperGunControl.
+// JeepMovement on characters/Jeep, spawned by Mission; ChopperMovement and ChopperGunControl.
 public class VehicleTests
 {
 	// A mission scene (level 1, 3 grenades) with the HUD of player 0; each character gets joystick i.
