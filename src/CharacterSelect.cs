@@ -135,7 +135,7 @@ public class CharacterSelect : MonoBehaviour
 	/// </summary>
 	public void CharacterInitializeMobile()
 	{
-		_ = ReInput.controllers.GetCustomController(0);
+		ReInput.controllers.GetCustomController(0);
 		Localization component = Resources.Load<GameObject>("localization/LocalizationContainer").GetComponent<Localization>();
 		if (!GameManager.playerCharacter[0].characterAssigned)
 		{

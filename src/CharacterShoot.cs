@@ -149,11 +149,11 @@ public class CharacterShoot : MonoBehaviour
 			// "stab(Clone)". Other scripts may identify hits by these names.
 			if (gunBullet.name != "missile(Clone)")
 			{
-				gunBullet.gameObject.name = "bullet(Clone)";
+				gunBullet.name = "bullet(Clone)";
 			}
 			if (player.weapon == "Knife")
 			{
-				gunBullet.gameObject.name = "stab(Clone)";
+				gunBullet.name = "stab(Clone)";
 			}
 			shootingSize = new Vector3(1f, 1f, 1f);
 			gunBullet.GetComponent<BulletProperties>().bulletDirection = finalDirection;
@@ -251,21 +251,21 @@ public class CharacterShoot : MonoBehaviour
 			}
 			if (player.characterDirection == "up")
 			{
-				bombPosition = new Vector3(base.transform.position.x, base.transform.position.y + 14f, 0.1f);
+				bombPosition = new Vector3(transform.position.x, transform.position.y + 14f, 0.1f);
 			}
 			if (player.characterDirection == "down")
 			{
-				bombPosition = new Vector3(base.transform.position.x, base.transform.position.y - 14f, 0.1f);
+				bombPosition = new Vector3(transform.position.x, transform.position.y - 14f, 0.1f);
 			}
 			if (player.characterDirection == "left")
 			{
-				bombPosition = new Vector3(base.transform.position.x - 16f, base.transform.position.y + 4f, 0.1f);
+				bombPosition = new Vector3(transform.position.x - 16f, transform.position.y + 4f, 0.1f);
 			}
 			if (player.characterDirection == "right")
 			{
-				bombPosition = new Vector3(base.transform.position.x + 16f, base.transform.position.y + 4f, 0.1f);
+				bombPosition = new Vector3(transform.position.x + 16f, transform.position.y + 4f, 0.1f);
 			}
-			GameObject gunBomb = Instantiate(bombAmmo, bombPosition, base.transform.rotation) as GameObject;
+			GameObject gunBomb = Instantiate(bombAmmo, bombPosition, transform.rotation) as GameObject;
 			gunBomb.GetComponent<HandGrenade>().thrower = "player";
 			bombVector = player.bulletPoint.transform.forward;
 			gunBomb.GetComponent<Rigidbody>().AddForce(bombVector * bombForce, ForceMode.Impulse);
@@ -290,7 +290,7 @@ public class CharacterShoot : MonoBehaviour
 		{
 			dynamiteQuantity--;
 			dynamiteEnabled = false;
-			Object.Instantiate(dynamiteAmmo, base.transform.position, base.transform.rotation);
+			Object.Instantiate(dynamiteAmmo, transform.position, transform.rotation);
 			if (GameObject.Find("face_placeholder" + GetComponent<CharacterMovement>().playerId) != null)
 			{
 				GameObject.Find("txtSpecial" + GetComponent<CharacterMovement>().playerId).GetComponent<UnityEngine.UI.Text>().text = dynamiteQuantity.ToString();

@@ -12,7 +12,7 @@ public class ChopperGunControl : MonoBehaviour
 	[Header("Basic Parameters")]
 	public int playerId;
 
-	private global::Rewired.Player player;
+	private Player player;
 
 	[NonSerialized]
 	private bool initialized;
@@ -135,7 +135,7 @@ public class ChopperGunControl : MonoBehaviour
 		zAngle = Mathf.Acos(axisLookX) * 57.29578f;
 		if (zAngle > 25f && zAngle < 165f)
 		{
-			base.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, 90f - zAngle);
+			transform.rotation = Quaternion.Euler(0f, 0f, 90f - zAngle);
 		}
 		// Button fire is read only on this edition. On mobile, the code further down fires
 		// automatically when the stick is pushed beyond 0.75.
@@ -230,13 +230,13 @@ public class ChopperGunControl : MonoBehaviour
 	public void InitializeChopper()
 	{
 		chopperAlive = true;
-		myAnimator = base.gameObject.GetComponent<Animator>();
+		myAnimator = gameObject.GetComponent<Animator>();
 		string characterName = GameManager.playerCharacter[playerId].characterName;
 		mySprite.sprite = Resources.Load("chopper/" + characterName + "_chopper", typeof(Sprite)) as Sprite;
 		// The bomb count comes from the current mission's parameters, and the sprite comes from
 		// the character name. The matching resources must exist.
-		GameObject gameObject = Resources.Load("missions/MissionParameters" + GameManager.progress, typeof(GameObject)) as GameObject;
-		bombQuantity = gameObject.GetComponent<MissionParameters>().grenadeQuantity;
+		GameObject missionParametersPrefab = Resources.Load("missions/MissionParameters" + GameManager.progress, typeof(GameObject)) as GameObject;
+		bombQuantity = missionParametersPrefab.GetComponent<MissionParameters>().grenadeQuantity;
 		CountGrenades();
 		if (GameObject.Find("face_placeholder" + playerId) != null)
 		{
@@ -248,15 +248,15 @@ public class ChopperGunControl : MonoBehaviour
 	{
 		// in_bullet gates firing, giving one bullet per 0.1 s while fire is held.
 		in_bullet = true;
-		GameObject gunBullet = Instantiate(Resources.Load("bullets_explosions/bullet_N17", typeof(GameObject)) as GameObject, shootPoint.transform.position, base.transform.rotation) as GameObject;
+		GameObject gunBullet = Instantiate(Resources.Load("bullets_explosions/bullet_N17", typeof(GameObject)) as GameObject, shootPoint.transform.position, transform.rotation) as GameObject;
 		gunBullet.GetComponent<BulletProperties>().shooterId = playerId;
 		gunBullet.transform.Rotate(new Vector3(0f, 0f, 90f));
-		gunBullet.gameObject.name = "bullet(Clone)";
+		gunBullet.name = "bullet(Clone)";
 		// The high sorting order draws the bullet above the scene sprites.
 		gunBullet.GetComponent<SpriteRenderer>().sortingOrder = 108;
 		gunBullet.GetComponent<Rigidbody>().velocity = shootPoint.transform.forward * 400f;
 		gunBullet.GetComponent<BulletProperties>().dmgBullet = 20;
-		GameObject enemyFireSFX = Instantiate(GameObject.Find("sfx_object"), base.transform.position, base.transform.rotation) as GameObject;
+		GameObject enemyFireSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
 		enemyFireSFX.GetComponent<SFXObject>().OnPlaySound("shot", 0.5f);
 		yield return new WaitForSeconds(0.1f);
 		in_bullet = false;

@@ -56,7 +56,7 @@ public class ChopperMovement : MonoBehaviour {
 		alive = true;
 		// The first tween lasts 6 seconds but the wait is only 5, so the next DOMove starts while
 		// this one still runs on the same transform.
-		transform.gameObject.transform.DOMove (GameObject.Find("point0").transform.position, 6, false).SetEase(Ease.InOutCubic);
+		transform.DOMove (GameObject.Find("point0").transform.position, 6, false).SetEase(Ease.InOutCubic);
 		yield return new WaitForSeconds(5);
 
 		for (int j = 0; j<1 ; j++)
@@ -65,7 +65,7 @@ public class ChopperMovement : MonoBehaviour {
 			{
 				// Each leg tweens for 4 seconds and waits 4, so a leg ends just as the next
 				// begins; changing one duration without the other overlaps or pauses the flight.
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
@@ -74,7 +74,7 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			for (int i = 5; i<9 ; i++)
 			{
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
@@ -83,7 +83,7 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			for (int i = 9; i<13 ; i++)
 			{
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
@@ -92,7 +92,7 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			for (int i = 13; i<17 ; i++)
 			{
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
@@ -101,7 +101,7 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			for (int i = 17; i<19 ; i++)
 			{
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
@@ -110,7 +110,7 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			for (int i = 19; i<21 ; i++)
 			{
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
@@ -119,7 +119,7 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			for (int i = 21; i<23 ; i++)
 			{
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
@@ -128,14 +128,14 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			for (int i = 23; i<25 ; i++)
 			{
-				transform.gameObject.transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
+				transform.DOMove (GameObject.Find("point"+i).transform.position, 4, false).SetEase(Ease.InOutCubic);
 				yield return new WaitForSeconds(4);
 			}
 		}
 
 		// The final leg is not awaited, so the coroutine ends while the chopper is still moving to
 		// point25.
-		transform.gameObject.transform.DOMove (GameObject.Find("point25").transform.position, 4, false).SetEase(Ease.InOutCubic);
+		transform.DOMove (GameObject.Find("point25").transform.position, 4, false).SetEase(Ease.InOutCubic);
 	}
 
 	/// <summary>

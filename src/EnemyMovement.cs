@@ -577,7 +577,7 @@ public class EnemyMovement : MonoBehaviour
 		// Maps energy onto a bar width from 0 to 0.4. Example: 50 of 100 energy gives 0.2. If
 		// startEnergy is 0 the result is not a finite number, which is why the bar is not updated
 		// in that case.
-		float myScale = (float)energy * ((float)0.4 / (float)startEnergy);
+		float myScale = energy * (0.4f / startEnergy);
 		if (myScale < 0) myScale = 0;
 		Debug.Log(startEnergy + " " + myScale) ;
 		if (energyBar != null && startEnergy != 0)

@@ -18,7 +18,7 @@ public class EscManager : MonoBehaviour {
 					// timeScale.
 					Time.timeScale = 0; 
 					GameObject options_temp = Resources.Load<GameObject>("menus/Options");
-					GameObject options = (GameObject) Instantiate(options_temp, Vector3.zero, transform.rotation);
+					GameObject options = Instantiate(options_temp, Vector3.zero, transform.rotation);
 					options.name = "Options";
 					Cursor.visible = true;
 					Cursor.lockState = CursorLockMode.None;

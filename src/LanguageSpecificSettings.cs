@@ -22,23 +22,6 @@ public class LanguageSpecificSettings : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keys match the language codes handled in SetTextProperties.
-	/// </summary>
-	private static Dictionary<string,int> pk = new Dictionary<string, int> {
- 
-   { "en", 10  },
-   { "de", 20  },
-   { "es", 30  },
-   { "it", 40  },
-   { "fr", 50  },
-   { "ru", 50  },
-   { "jp", 50 },
-   { "cn", 50  },
-   { "rs", 50  }, 
-
- };
-
-	/// <summary>
 	/// English size and spacing are the default. Only Chinese overrides them, and every other
 	/// language keeps the English values.
 	/// </summary>

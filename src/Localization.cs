@@ -5,13 +5,8 @@ using UnityEngine;
 
 public class Localization : MonoBehaviour
 {
-	public Localization.Translation[] translationItem;
-	private List<Localization.Translation> _tmpTranslationList;
-	private static Dictionary<string, int> pl;
-
-	public Localization()
-	{
-	}
+	public Translation[] translationItem;
+	private List<Translation> _tmpTranslationList;
 
 	public string GetString(string _gameLanguage, string _localizationKey)
 	{
@@ -88,10 +83,9 @@ public class Localization : MonoBehaviour
 		text = "Key, English, German, Spanish, Portugese, Italian, French, Russian, Polish, Japanese, Chinese, Serbian, Korean \n";
 		for (int i = 0; i < translationItem.Length; i++)
 		{
-			string text2 = text;
 			// Each translation is wrapped in quotes so commas inside the text stay in one column;
 			// the key is not quoted, so a key containing a comma would shift every later column.
-			text = text2 + translationItem[i].trKey + "," + "\"" + translationItem[i].enTranslation + "\"" + "," + "\"" + translationItem[i].deTranslation + "\"" + "," + "\"" + translationItem[i].esTranslation + "\"" + "," + "\"" + translationItem[i].ptTranslation + "\"" + "," + "\"" + translationItem[i].itTranslation + "\"" + "," + "\"" + translationItem[i].frTranslation + "\"" + "," + "\"" + translationItem[i].ruTranslation + "\"" + "," + "\"" + translationItem[i].plTranslation + "\"" + "," + "\"" + translationItem[i].jpTranslation + "\"" + "," + "\"" + translationItem[i].cnTranslation + "\"" + "," + "\"" + translationItem[i].rsTranslation + "\"" + "," + "\"" + translationItem[i].krTranslation + "\"" + "\n";
+			text += translationItem[i].trKey + "," + "\"" + translationItem[i].enTranslation + "\"" + "," + "\"" + translationItem[i].deTranslation + "\"" + "," + "\"" + translationItem[i].esTranslation + "\"" + "," + "\"" + translationItem[i].ptTranslation + "\"" + "," + "\"" + translationItem[i].itTranslation + "\"" + "," + "\"" + translationItem[i].frTranslation + "\"" + "," + "\"" + translationItem[i].ruTranslation + "\"" + "," + "\"" + translationItem[i].plTranslation + "\"" + "," + "\"" + translationItem[i].jpTranslation + "\"" + "," + "\"" + translationItem[i].cnTranslation + "\"" + "," + "\"" + translationItem[i].rsTranslation + "\"" + "," + "\"" + translationItem[i].krTranslation + "\"" + "\n";
 		}
 		// The export goes under Application.dataPath, which is the project's Assets folder when
 		// run in the editor.
@@ -100,17 +94,17 @@ public class Localization : MonoBehaviour
 
 	public void LoadFromCSV()
 	{
-		this._tmpTranslationList = new List<Localization.Translation>();
-		CSVReader.LoadFromFile(Application.dataPath + "/Resources/a_gents_localization.csv", new CSVReader.ReadLineDelegate(this.MyReader));
+		_tmpTranslationList = new List<Translation>();
+		CSVReader.LoadFromFile(Application.dataPath + "/Resources/a_gents_localization.csv", MyReader);
 		// The first row read back is the header written by SaveToCSV, so it is dropped here; this
 		// assumes the reader passes the header to MyReader and that the file has at least one row.
-		this._tmpTranslationList.RemoveAt(0);
-		this.translationItem = this._tmpTranslationList.ToArray();
+		_tmpTranslationList.RemoveAt(0);
+		translationItem = _tmpTranslationList.ToArray();
 	}
 
 	private void MyReader(int line_index, List<string> line)
 	{
-		Localization.Translation translation = new Localization.Translation();
+		Translation translation = new Translation();
 		// Columns are read by fixed position, so this order must match the header order in
 		// SaveToCSV; a row with fewer than thirteen fields throws.
 		translation.trKey = line[0];
@@ -126,7 +120,7 @@ public class Localization : MonoBehaviour
 		translation.cnTranslation = line[10];
 		translation.rsTranslation = line[11];
 		translation.krTranslation = line[12];
-		this._tmpTranslationList.Add(translation);
+		_tmpTranslationList.Add(translation);
 	}
 
 	[Serializable]
@@ -157,9 +151,5 @@ public class Localization : MonoBehaviour
 		public string rsTranslation;
 
 		public string krTranslation;
-
-		public Translation()
-		{
-		}
 	}
 }

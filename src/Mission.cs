@@ -8,7 +8,7 @@ using DG.Tweening;
 /// </summary>
 public class Mission : MonoBehaviour
 {
-    [HeaderAttribute("References")]
+    [Header("References")]
     public GameObject[] _targets;
 
     public enum MissionType

@@ -15,13 +15,13 @@ public class MissionParameters : MonoBehaviour
         public int wAmmoQuantity;
     }
 
-    [HeaderAttribute("Basic parameters")]
+    [Header("Basic parameters")]
     public int missionID;
     public string missionName;
     public string missionDescription;
     public MissionAmbient missionAmbient;
 
-    [HeaderAttribute("Weapon parameters")]
+    [Header("Weapon parameters")]
     public Weapon[] weaponItem;
 
     public StartingWeapon startingWeapon;

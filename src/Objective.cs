@@ -20,7 +20,7 @@ public class Objective : MonoBehaviour
     public bool objectiveFinished;
     public string alias;
     
-    [HeaderAttribute("Group objective")]
+    [Header("Group objective")]
     public Transform groupObjectiveID;
     /// <summary>
     /// The number of group members still remaining. The objective completes when this count reaches

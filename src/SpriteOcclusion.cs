@@ -9,13 +9,11 @@ public class SpriteOcclusion : MonoBehaviour
 	
 	void OnBecameVisible()
 	{
-		(gameObject.GetComponent<SpriteRenderer>())
-			.forceRenderingOff = false;
+		gameObject.GetComponent<SpriteRenderer>().forceRenderingOff = false;
 	}
 	
 	void OnBecameInvisible()
 	{
-		(gameObject.GetComponent<SpriteRenderer>())
-			.forceRenderingOff = true;
+		gameObject.GetComponent<SpriteRenderer>().forceRenderingOff = true;
 	}
 }

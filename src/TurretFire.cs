@@ -94,7 +94,7 @@ public class TurretFire : MonoBehaviour {
 		gunBullet.layer = 16;
 		gunBullet.GetComponent<BulletProperties> ().shooterId = 2;
 		// The new name keeps these shots from matching "bullet(Clone)" in tutorial targets.
-		gunBullet.gameObject.name = "enemybullet(Clone)";
+		gunBullet.name = "enemybullet(Clone)";
 		gunBullet.transform.Rotate (new Vector3 (0, 0, 90));
 		gunBullet.GetComponent<SpriteRenderer> ().sortingOrder = 108;
 		// Speed is 400 units per second along shootPoint's forward axis.
