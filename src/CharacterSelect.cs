@@ -136,7 +136,7 @@ public class CharacterSelect : MonoBehaviour
 	public void CharacterInitializeMobile()
 	{
 		ReInput.controllers.GetCustomController(0);
-		Localization component = Resources.Load<GameObject>("localization/LocalizationContainer").GetComponent<Localization>();
+		Localization localization = Resources.Load<GameObject>("localization/LocalizationContainer").GetComponent<Localization>();
 		if (!GameManager.playerCharacter[0].characterAssigned)
 		{
 			GameManager.playerCharacter[0].characterAssigned = true;
@@ -144,7 +144,7 @@ public class CharacterSelect : MonoBehaviour
 			panelPlayer1.SetActive(true);
 			GameObject.Find("waitingPlayer1").SetActive(false);
 			briefingManager.GetComponent<Briefing>().OnPlayConfirmSound();
-			GameObject.Find("ConfirmPlayer1").GetComponent<UnityEngine.UI.Text>().text = component.GetString(GameManager.gameLanguage, "txt_confirmjoystick");
+			GameObject.Find("ConfirmPlayer1").GetComponent<UnityEngine.UI.Text>().text = localization.GetString(GameManager.gameLanguage, "txt_confirmjoystick");
 		}
 	}
 }

@@ -84,9 +84,9 @@ public class CharacterShoot : MonoBehaviour
 		{
 			_tmpMissionString = "missions/multiplayer";
 		}
-		MissionParameters component = Resources.Load<GameObject>(_tmpMissionString).GetComponent<MissionParameters>();
-		bombQuantity = component.grenadeQuantity;
-		dynamiteQuantity = component.specialWeaponQuantity;
+		MissionParameters missionParameters = Resources.Load<GameObject>(_tmpMissionString).GetComponent<MissionParameters>();
+		bombQuantity = missionParameters.grenadeQuantity;
+		dynamiteQuantity = missionParameters.specialWeaponQuantity;
 		CountGrenades();
 		_weapon = GetComponent<CharacterMovement>().weapon;
 		if (GameObject.Find("face_placeholder" + GetComponent<CharacterMovement>().playerId) != null)
@@ -103,8 +103,8 @@ public class CharacterShoot : MonoBehaviour
 		if ((GameManager.gameState == GameManager.GameState.mission) && player.alive && !inShooting && player.shootButton)
 		{
 			_weapon = player.weapon;
-			WeaponProperties component = player.weaponObject.GetComponent<WeaponProperties>();
-			if (component.ammoQuantity == 0)
+			WeaponProperties weaponProperties = player.weaponObject.GetComponent<WeaponProperties>();
+			if (weaponProperties.ammoQuantity == 0)
 			{
 				// With an empty magazine the looping fire sound is muted here. ShootBullet then
 				// plays the click instead, except for the knife.
@@ -126,8 +126,8 @@ public class CharacterShoot : MonoBehaviour
 
 	private IEnumerator ShootBullet()
 	{
-		WeaponProperties shootObject = player.weaponObject.GetComponent<WeaponProperties>();
-		if ((shootObject.ammoQuantity > 0) || (player.weapon == "Knife"))
+		WeaponProperties weaponProperties = player.weaponObject.GetComponent<WeaponProperties>();
+		if ((weaponProperties.ammoQuantity > 0) || (player.weapon == "Knife"))
 		{
 			inShooting = true;
 			// The range is asymmetric. For example, a dispersion of 4 gives −4 to 3.5. rndDisp is
@@ -174,7 +174,7 @@ public class CharacterShoot : MonoBehaviour
 			if (_weapon != "Knife")
 			{
 				// The knife never consumes ammo.
-				shootObject.ammoQuantity--;
+				weaponProperties.ammoQuantity--;
 			}
 			if ((player.characterState == CharacterMovement.CharacterState.normal) && !player.inMoving && _weapon != "RPG")
 			{
@@ -189,7 +189,7 @@ public class CharacterShoot : MonoBehaviour
 			}
 			if (GameObject.Find("face_placeholder" + GetComponent<CharacterMovement>().playerId) != null)
 			{
-				GameObject.Find("txtAmmo" + GetComponent<CharacterMovement>().playerId).GetComponent<UnityEngine.UI.Text>().text = shootObject.ammoQuantity.ToString();
+				GameObject.Find("txtAmmo" + GetComponent<CharacterMovement>().playerId).GetComponent<UnityEngine.UI.Text>().text = weaponProperties.ammoQuantity.ToString();
 			}
 			// Pistol and silencer add 0.1 s on top of shootRate between shots.
 			if (_weapon == "Pistol" || _weapon == "Silencer")

@@ -100,19 +100,19 @@ public class ChopperGunControl : MonoBehaviour
 			return;
 		}
 		// Both branches use the same actions, so the look axes always mirror the move axes.
-		string action = "Move Horizontal";
-		string action2 = "Move Vertical";
+		string lookHorizontalAction = "Move Horizontal";
+		string lookVerticalAction = "Move Vertical";
 		if (keyboardOnly)
 		{
-			action = "Move Horizontal";
-			action2 = "Move Vertical";
+			lookHorizontalAction = "Move Horizontal";
+			lookVerticalAction = "Move Vertical";
 		}
 		if (GameManager.gameEdition != "Mobile")
 		{
-			axisLookX = player.GetAxis(action);
-			axisLookY = player.GetAxis(action2);
-			axisRawLookX = player.GetAxisRaw(action);
-			axisRawLookY = player.GetAxisRaw(action2);
+			axisLookX = player.GetAxis(lookHorizontalAction);
+			axisLookY = player.GetAxis(lookVerticalAction);
+			axisRawLookX = player.GetAxisRaw(lookHorizontalAction);
+			axisRawLookY = player.GetAxisRaw(lookVerticalAction);
 			axisMoveX = player.GetAxis("Move Horizontal");
 			axisMoveY = player.GetAxis("Move Vertical");
 			axisRawMoveX = player.GetAxisRaw("Move Horizontal");
@@ -120,10 +120,10 @@ public class ChopperGunControl : MonoBehaviour
 		}
 		if (GameManager.gameEdition == "Mobile")
 		{
-			axisLookX = ETCInput.GetAxis(action);
-			axisLookY = ETCInput.GetAxis(action2);
-			axisRawLookX = ETCInput.GetAxis(action);
-			axisRawLookY = ETCInput.GetAxis(action2);
+			axisLookX = ETCInput.GetAxis(lookHorizontalAction);
+			axisLookY = ETCInput.GetAxis(lookVerticalAction);
+			axisRawLookX = ETCInput.GetAxis(lookHorizontalAction);
+			axisRawLookY = ETCInput.GetAxis(lookVerticalAction);
 			axisMoveX = ETCInput.GetAxis("Move Horizontal");
 			axisMoveY = ETCInput.GetAxis("Move Vertical");
 			axisRawMoveX = ETCInput.GetAxis("Move Horizontal");
@@ -256,8 +256,8 @@ public class ChopperGunControl : MonoBehaviour
 		gunBullet.GetComponent<SpriteRenderer>().sortingOrder = 108;
 		gunBullet.GetComponent<Rigidbody>().velocity = shootPoint.transform.forward * 400f;
 		gunBullet.GetComponent<BulletProperties>().dmgBullet = 20;
-		GameObject enemyFireSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
-		enemyFireSFX.GetComponent<SFXObject>().OnPlaySound("shot", 0.5f);
+		GameObject shotSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
+		shotSFX.GetComponent<SFXObject>().OnPlaySound("shot", 0.5f);
 		yield return new WaitForSeconds(0.1f);
 		in_bullet = false;
 	}
@@ -268,8 +268,8 @@ public class ChopperGunControl : MonoBehaviour
 		{
 			bombQuantity--;
 			CountGrenades();
-			GameObject gunBomb = Resources.Load("bullets_explosions/grenade_anim", typeof(GameObject)) as GameObject;
-			GameObject bombClone = Instantiate(gunBomb, shootPoint.transform.position, gunBomb.transform.rotation) as GameObject;
+			GameObject bombPrefab = Resources.Load("bullets_explosions/grenade_anim", typeof(GameObject)) as GameObject;
+			GameObject bombClone = Instantiate(bombPrefab, shootPoint.transform.position, bombPrefab.transform.rotation) as GameObject;
 			bombClone.GetComponent<Rigidbody>().velocity = shootPoint.transform.forward * 88f;
 		}
 	}

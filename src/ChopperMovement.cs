@@ -172,9 +172,9 @@ public class ChopperMovement : MonoBehaviour {
 		{
 			halfDamaged = true;
 			GameObject.Find("chopper_body").GetComponent<SpriteRenderer>().enabled = false;
-			GameObject propAfterSpriteObject = Instantiate(Resources.Load<GameObject>("chopper/chopper_dead"), transform.position, transform.rotation) as GameObject;
-			propAfterSpriteObject.transform.parent = gameObject.transform;
-			propAfterSpriteObject.transform.position = transform.position;
+			GameObject chopperDeadSprite = Instantiate(Resources.Load<GameObject>("chopper/chopper_dead"), transform.position, transform.rotation) as GameObject;
+			chopperDeadSprite.transform.parent = gameObject.transform;
+			chopperDeadSprite.transform.position = transform.position;
 		}
 
 		// The alive flag keeps the mission failure from firing twice if hits land in the same
@@ -185,8 +185,8 @@ public class ChopperMovement : MonoBehaviour {
 			GameObject sfxObject = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
 			sfxObject.GetComponent<SFXObject>().OnPlaySound("grenade", 3f);
 
-			GameObject propExplosionPrefabObject = Resources.Load<GameObject>("bullets_explosions/grenade_explosion");
-			GameObject explosionObject = Instantiate(propExplosionPrefabObject, transform.position, transform.rotation) as GameObject;
+			GameObject explosionPrefab = Resources.Load<GameObject>("bullets_explosions/grenade_explosion");
+			GameObject explosionObject = Instantiate(explosionPrefab, transform.position, transform.rotation) as GameObject;
 		
 			// The death point is moved here before the mission is failed.
 			GameObject.Find("DeathPoint").transform.position = transform.position;

@@ -41,8 +41,8 @@ public class Dynamite : MonoBehaviour {
 		sfxObject.GetComponent<SFXObject>().OnPlaySound("dynamite", 4f);
 		
 		// create explosion
-		GameObject propExplosionPrefabObject = Resources.Load<GameObject>("bullets_explosions/" + "dynamite_explosion");
-		GameObject explosionObject = Instantiate(propExplosionPrefabObject, transform.position, transform.rotation) as GameObject;
+		GameObject explosionPrefab = Resources.Load<GameObject>("bullets_explosions/" + "dynamite_explosion");
+		GameObject explosionObject = Instantiate(explosionPrefab, transform.position, transform.rotation) as GameObject;
 		
 		// destroy nearby soldiers
 		GameObject[] enemySoldiers = GameObject.FindGameObjectsWithTag("enemy_soldier");
@@ -64,12 +64,12 @@ public class Dynamite : MonoBehaviour {
 				enemySoldier.GetComponent<EnemyMovement>().EnemyDie();
 
 				// create shoot effect
-				GameObject propExplosionPrefab = Resources.Load<GameObject>("bullets_explosions/burning_enemy_complete");
+				GameObject burningEnemyPrefab = Resources.Load<GameObject>("bullets_explosions/burning_enemy_complete");
 				
 				// explosion effect may not instantiate when the enemy is wounded on a wall
 				if (!enemySoldier.name.Contains("wildcat")  && !enemySoldier.name.Contains("drone") && !enemySoldier.name.Contains("spider") && !enemySoldier.name.Contains("pumpkin"))
 				{
-					GameObject bulletExplosion = Instantiate(propExplosionPrefab, enemySoldier.transform.position, transform.rotation) as GameObject;
+					GameObject burningEnemy = Instantiate(burningEnemyPrefab, enemySoldier.transform.position, transform.rotation) as GameObject;
 				}
 				
 			}
@@ -96,8 +96,8 @@ public class Dynamite : MonoBehaviour {
 		}
 		
 		// detect player and wound/kill player
-		GameObject[] player = GameObject.FindGameObjectsWithTag("Player");
-		foreach ( GameObject character in player)
+		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+		foreach ( GameObject character in players)
 		{
 			// The player radius is 44, smaller than the 100 used for enemies and props.
 			if (Vector3.Distance(transform.position, character.transform.position) < 44 && character.GetComponent<CharacterMovement>() != null)

@@ -714,13 +714,13 @@ public class EnemyMovement : MonoBehaviour
 	{
 		Vector3 relativeVector = weaponHolderObject.transform.InverseTransformPoint(target);
 		float angle = Mathf.Atan2(relativeVector.x, relativeVector.y) * Mathf.Rad2Deg;
-		float turnone = -angle;
+		float angleInverse = -angle;
 
 		// This tests the distance of the target's world position from the origin, not its distance
 		// from this enemy.
 		if (new Vector2(target.x, target.y).magnitude > 0.2f)
 		{
-			weaponHolderObject.transform.Rotate(0, 0, turnone + 90);
+			weaponHolderObject.transform.Rotate(0, 0, angleInverse + 90);
 			
 			if (target.x > transform.position.x)
 			{

@@ -17,8 +17,8 @@ public class EscManager : MonoBehaviour {
 					// Pauses the game while the menu is open; closing the menu has to restore
 					// timeScale.
 					Time.timeScale = 0; 
-					GameObject options_temp = Resources.Load<GameObject>("menus/Options");
-					GameObject options = Instantiate(options_temp, Vector3.zero, transform.rotation);
+					GameObject optionsPrefab = Resources.Load<GameObject>("menus/Options");
+					GameObject options = Instantiate(optionsPrefab, Vector3.zero, transform.rotation);
 					options.name = "Options";
 					Cursor.visible = true;
 					Cursor.lockState = CursorLockMode.None;

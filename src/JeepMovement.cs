@@ -190,11 +190,11 @@ public class JeepMovement : MonoBehaviour {
                 axisRawLookX = player.GetAxisRaw(axisLookXName);
                 axisRawLookY = player.GetAxisRaw(axisLookYName);
 
-                axisMoveX = player.GetAxis("Move Horizontal");
-                axisMoveY = player.GetAxis("Move Vertical");
+                axisMoveX = player.GetAxis(axisMoveXName);
+                axisMoveY = player.GetAxis(axisMoveYName);
 
-                axisRawMoveX = player.GetAxisRaw("Move Horizontal");
-                axisRawMoveY = player.GetAxisRaw("Move Vertical");
+                axisRawMoveX = player.GetAxisRaw(axisMoveXName);
+                axisRawMoveY = player.GetAxisRaw(axisMoveYName);
             }
 
             if (GameManager.gameEdition == "Mobile")
@@ -207,11 +207,11 @@ public class JeepMovement : MonoBehaviour {
                 axisRawLookX = ETCInput.GetAxis(axisLookXName);
                 axisRawLookY = ETCInput.GetAxis(axisLookYName);
 
-                axisMoveX = ETCInput.GetAxis("Move Horizontal");
-                axisMoveY = ETCInput.GetAxis("Move Vertical");
+                axisMoveX = ETCInput.GetAxis(axisMoveXName);
+                axisMoveY = ETCInput.GetAxis(axisMoveYName);
 
-                axisRawMoveX = ETCInput.GetAxis("Move Horizontal");
-                axisRawMoveY = ETCInput.GetAxis("Move Vertical");
+                axisRawMoveX = ETCInput.GetAxis(axisMoveXName);
+                axisRawMoveY = ETCInput.GetAxis(axisMoveYName);
             }
 
             // Mouse Stuff
@@ -566,8 +566,8 @@ public class JeepMovement : MonoBehaviour {
 
         gunBullet.GetComponent<BulletProperties>().dmgBullet = 20;
 
-        GameObject enemyFireSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
-        enemyFireSFX.GetComponent<SFXObject>().OnPlaySound("shot", 0.5f);
+        GameObject shotSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
+        shotSFX.GetComponent<SFXObject>().OnPlaySound("shot", 0.5f);
 
       
         // Releases the fire lock. Shortening this raises the fire rate.
@@ -635,14 +635,14 @@ public class JeepMovement : MonoBehaviour {
         // The target is the stick vector offset from targetRotation. Atan2(x, y) in local space
         // gives the turn needed, and +90 lines up the sprite's right-facing zero.
         target = new Vector3(targetRotation.position.x + axisMoveX, targetRotation.position.y + axisMoveY, 0f);
-        Vector3 dir = targetRotation.InverseTransformPoint(target);
-        float angle = Mathf.Atan2(dir.x, dir.y) * Mathf.Rad2Deg;
-        float final = -angle;
+        Vector3 localTarget = targetRotation.InverseTransformPoint(target);
+        float angle = Mathf.Atan2(localTarget.x, localTarget.y) * Mathf.Rad2Deg;
+        float angleInverse = -angle;
 
         // A 0.2 dead zone keeps the last heading when the stick is near center.
         if (new Vector2(axisMoveX, axisMoveY).magnitude > 0.2f)
         {
-            targetRotation.Rotate(0, 0, final + 90);
+            targetRotation.Rotate(0, 0, angleInverse + 90);
 
         }
 
@@ -705,9 +705,9 @@ public class JeepMovement : MonoBehaviour {
 
         if (keyboardOnly == true)
         {
-            Vector3 targett = Camera.main.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
+            Vector3 mousePos = Camera.main.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
 
-            targetWeapon = new Vector3(targett.x, targett.y, 0f);
+            targetWeapon = new Vector3(mousePos.x, mousePos.y, 0f);
         }
 
 
@@ -716,15 +716,15 @@ public class JeepMovement : MonoBehaviour {
             targetWeapon = new Vector3(weaponHolderObject.transform.position.x + axisLookX, weaponHolderObject.transform.position.y + axisLookY, 0f);
         }
 
-        Vector3 dir2 = weaponHolderObject.transform.InverseTransformPoint(targetWeapon);
-        float angle2 = Mathf.Atan2(dir2.x, dir2.y) * Mathf.Rad2Deg;
-        float final2 = -angle2;
+        Vector3 localTarget = weaponHolderObject.transform.InverseTransformPoint(targetWeapon);
+        float angle = Mathf.Atan2(localTarget.x, localTarget.y) * Mathf.Rad2Deg;
+        float angleInverse = -angle;
 
         // The mouse path also tests axisLookX/Y. Without look-axis input the mouse cannot rotate
         // the gun.
         if (new Vector2(axisLookX, axisLookY).magnitude > .2f)
         {
-            weaponHolderObject.transform.Rotate(0, 0, final2 + 90);
+            weaponHolderObject.transform.Rotate(0, 0, angleInverse + 90);
 
             if (keyboardOnly == false)
             {
@@ -848,8 +848,8 @@ public class JeepMovement : MonoBehaviour {
             GameObject expl = Instantiate(Resources.Load<GameObject>("bullets_explosions/grenade_explosion"), transform.position, transform.rotation) as GameObject;
 
 
-            GameObject enemyFireSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
-            enemyFireSFX.GetComponent<SFXObject>().OnPlaySound("grenade", 3f);
+            GameObject explosionSFX = Instantiate(GameObject.Find("sfx_object"), transform.position, transform.rotation) as GameObject;
+            explosionSFX.GetComponent<SFXObject>().OnPlaySound("grenade", 3f);
 
             var deadPlayerBody = Instantiate(playerDeadPrefab, transform.position, transform.rotation);
 

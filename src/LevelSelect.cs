@@ -39,8 +39,8 @@ public class LevelSelect : MonoBehaviour
 
 			GameObject _mission = (GameObject)Resources.Load ("missions/MissionParameters" + GameManager.progress.ToString());
 			
-			GameObject localizationCanvas = (GameObject)Resources.Load ("localization/LocalizationContainer");
-			Localization localization = localizationCanvas.GetComponent<Localization>();
+			GameObject localizationContainer = (GameObject)Resources.Load ("localization/LocalizationContainer");
+			Localization localization = localizationContainer.GetComponent<Localization>();
 
 			// The title key is built from the mission's own missionID, not from the button number,
 			// so the two can differ.
@@ -127,8 +127,8 @@ public class LevelSelect : MonoBehaviour
 		GameObject _mission = (GameObject)Resources.Load ("missions/MissionParameters" + GameManager.progress.ToString());
 		
 		//localization
-		GameObject localizationCanvas = (GameObject)Resources.Load ("localization/LocalizationContainer");
-		Localization localization = localizationCanvas.GetComponent<Localization>();
+		GameObject localizationContainer = (GameObject)Resources.Load ("localization/LocalizationContainer");
+		Localization localization = localizationContainer.GetComponent<Localization>();
 
 		GameObject.Find("txtMissionName").GetComponent<Text>().text = localization.GetString(GameManager.gameLanguage,"txt_mission") + " " + GameManager.progress.ToString() + ": " + localization.GetString(GameManager.gameLanguage,"txt_missiontitle"+_mission.GetComponent<MissionParameters>().missionID.ToString());
 	}

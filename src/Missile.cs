@@ -19,8 +19,8 @@ public class Missile : MonoBehaviour {
 
 
 		//explosion
-		GameObject _carriedObject = (GameObject)Resources.Load ("bullets_explosions/grenade_explosion");		
-		GameObject _playerClone = Instantiate(_carriedObject, transform.position, transform.rotation) as GameObject;
+		GameObject _explosionPrefab = (GameObject)Resources.Load ("bullets_explosions/grenade_explosion");		
+		GameObject _explosion = Instantiate(_explosionPrefab, transform.position, transform.rotation) as GameObject;
 
 
 		GameObject[] _enemies;
@@ -39,11 +39,11 @@ public class Missile : MonoBehaviour {
 				_enemy.GetComponent<EnemyMovement>().lastHit = "explosive";
 				_enemy.GetComponent<EnemyMovement>().EnemyDie();
 
-				GameObject _carriedBurningObject = (GameObject)Resources.Load ("bullets_explosions/burning_enemy_complete");		
+				GameObject _burningEnemyPrefab = (GameObject)Resources.Load ("bullets_explosions/burning_enemy_complete");		
 				//if enemy not droid burn it
 				if(!_enemy.name.Contains("wildcat") && !_enemy.name.Contains("drone") && !_enemy.name.Contains("spider") && !_enemy.name.Contains("pumpkin"))
 				{
-					GameObject _burningObject = Instantiate(_carriedBurningObject, _enemy.transform.position, transform.rotation) as GameObject;
+					GameObject _burningObject = Instantiate(_burningEnemyPrefab, _enemy.transform.position, transform.rotation) as GameObject;
 				}
 			}
 		}

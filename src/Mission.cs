@@ -393,11 +393,11 @@ public class Mission : MonoBehaviour
         }
         
 
-        string _missionParam = Resources.Load<GameObject>("missions/" + "MissionParameters" + GameManager.progress.ToString()).GetComponent<MissionParameters>().missionName;
+        string _missionName = Resources.Load<GameObject>("missions/" + "MissionParameters" + GameManager.progress.ToString()).GetComponent<MissionParameters>().missionName;
 
         Localization _localizationObject = Resources.Load<GameObject>("localization/" + "LocalizationContainer").GetComponent<Localization>();
 
-        missionName = _missionParam;
+        missionName = _missionName;
         missionInscribed = true;
 
         GameObject.Find("imgMissionBlack").GetComponent<UnityEngine.UI.Image>().color = new Color(0f, 0f, 0f, 0.5f);
@@ -419,7 +419,6 @@ public class Mission : MonoBehaviour
                 GameObject.Find("txtMissionObjective" + i.ToString()).GetComponent<UnityEngine.UI.Text>().color = new Color(1f, 1f, 1f, 1f);
             }
 
-            string _prefix = string.Empty;
             // The objective type enum name and the alias are both used as localization keys.
             GameObject.Find("txtMissionObjective" + i.ToString()).GetComponent<TextTyper>().typeText = "- " + _localizationObject.GetString(GameManager.gameLanguage, objectiveType[i]) + " " + _localizationObject.GetString( GameManager.gameLanguage, objectiveAlias[i]); 
             GameObject.Find("txtMissionObjective" + i.ToString()).GetComponent<TextTyper>().OnTypeText();
@@ -582,8 +581,8 @@ public class Mission : MonoBehaviour
 
         if (GameManager.gameState != GameManager.GameState.debriefing)
         {
-            Object restartDialog = Instantiate(Resources.Load<GameObject>("menus/" + "Debriefing"), new Vector3(0, 0, 0), transform.rotation);
-            restartDialog.name = "Debriefing";
+            Object debriefingDialog = Instantiate(Resources.Load<GameObject>("menus/" + "Debriefing"), new Vector3(0, 0, 0), transform.rotation);
+            debriefingDialog.name = "Debriefing";
         }
         
     }

@@ -34,7 +34,6 @@ public class PickupManager : MonoBehaviour {
 		//Jeep-Aufnehmer
 		if (other.gameObject.name == "jeep_pointer") {
 			JeepMovement jMovement = other.gameObject.transform.parent.gameObject.GetComponent<JeepMovement> ();
-			JeepMovement jMove = other.gameObject.transform.parent.gameObject.GetComponent<JeepMovement> ();
 			
 			if (pickupElement == PickupType.Grenade) {
 				// A grenade, the only paying pickup a jeep takes, adds its money value plus 50 per
@@ -84,14 +83,14 @@ public class PickupManager : MonoBehaviour {
 				gameObject.GetComponent<SpriteRenderer> ().enabled = false;
 				gameObject.GetComponent<AudioSource> ().Play ();
 				quantityValue = 1;
-				jMove.bombQuantity++;
+				jMovement.bombQuantity++;
 				// Grenade count is capped at 99.
-				if (jMove.bombQuantity > 99) {
-					jMove.bombQuantity = 99;
+				if (jMovement.bombQuantity > 99) {
+					jMovement.bombQuantity = 99;
 				}
-				jMove.CountGrenades ();
+				jMovement.CountGrenades ();
 				if (GameObject.Find ("face_placeholder" + jMovement.playerId) != null) {
-					GameObject.Find ("txtGrenade" + jMovement.playerId).GetComponent<Text> ().text = jMove.bombQuantity.ToString ();
+					GameObject.Find ("txtGrenade" + jMovement.playerId).GetComponent<Text> ().text = jMovement.bombQuantity.ToString ();
 				}
 			}
 			
